@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+
+/// <summary>
+/// Base for data handed from one scene to the next through GameSceneManager.addNextScene.
+/// </summary>
+[System.Serializable]
+public abstract class AbstractSceneParam
+{
+}

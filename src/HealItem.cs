@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// (ステータス)回復道具.
+/// </summary>
+public class HealItem : AbstractPortableItem {
+
+	public HealItem(ItemMasterData data) : base(data) {}
+
+	public override ItemType type {
+		get {
+			return ItemType.Heal;
+		}
+	}
+	
+	public uint healValue {
+		get {
+			return value1;
+		}
+	}
+	
+	public override ITask createTaskOnUse () {
+		var task = new Task(()=> {
+			player.hp += healValue;
+			scene.addHealEffect(player, healValue);
+			scene.addEffect(ResourcePath.Effect.Heal, player);
+		});
+		return task;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Scroll list of help topics.
+/// </summary>
+public class HelpScrollView : AbstractScrollView<HelpMasterData, HelpCell> {
+}

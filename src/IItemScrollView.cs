@@ -1,0 +1,6 @@
+public interface IItemScrollView {
+	/// <summary>
+	/// Called when the item category changes.
+	/// </summary>
+	void onChangeCategory(ItemCategory category);
+}

@@ -1,0 +1,6 @@
+public interface ILocalData {
+	/// <summary>
+	/// True when the local data has unsaved changes.
+	/// </summary>
+	bool dirty { get; }
+}

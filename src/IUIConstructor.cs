@@ -1,0 +1,7 @@
+/// <summary>
+/// Build and tear down UI.
+/// </summary>
+public interface IUIConstructor {
+	void construct();
+	void destruct();
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/**
+ * Spriteのデータベース.
+ */
+[System.Serializable]
+public class SpriteReferenceTable : AbstractReferenceTable<Sprite, SpriteReference>
+{
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Task polled through update until finished.
+/// </summary>
+public interface ITask {
+	bool finished { get; }
+	void update();
+}
+
+public enum TaskResult {
+	  Continue
+	, Finished
+}
