@@ -75,7 +75,7 @@ public abstract class AbstractFacilityUI : AbstractUIComponent {
 	/// Ignored while a front UI is already open. The view is set up before the callback, and the
 	/// front controller opens last.
 	/// </summary>
-	protected virtual void onClickOpenFrontUI(AbstractFacilityView view, System.Action callback) {
+	protected virtual void onClickOpenFrontUI(AbstractFacilityView view, System.Action callback = null) {
 		if(this.uiController.frontController.opened) {
 			return;
 		}

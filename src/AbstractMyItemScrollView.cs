@@ -5,9 +5,9 @@ public abstract class AbstractMyItemScrollView<Data, Cell> : AbstractItemScrollV
 		where Data : class where Cell : AbstractDataCell<Data> {
 
 	/// <summary>
-	/// Invalid until a caller assigns the bag or item box.
+	/// Unassigned until a caller assigns the bag or item box.
 	/// </summary>
-	private ItemRepository		_repository = ItemRepository.Invalid;
+	private ItemRepository		_repository = ItemRepository.Unassigned;
 
 	public ItemRepository repository {
 		get { return this._repository; }

@@ -50,6 +50,13 @@ public abstract partial class AbstractReferenceTable<T, Reference> : UnityEngine
 	// メソッド.
 	//-------------------------------------------------------------------
 	/**
+	 * シリアライズ前の処理.
+	 */
+	public void OnBeforeSerialize()
+	{
+	}
+
+	/**
 	 * デシリアライズ後の処理.
 	 */
 	public void OnAfterDeserialize()

@@ -1,8 +1,6 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 using System.Collections;
 using System.Collections.Generic;
-using dalrolor.Extensions;
 
 /// <summary>
 /// Base for every scene. On Awake it registers with GameSceneManager, receives the pending param

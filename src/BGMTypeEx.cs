@@ -1,27 +1,5 @@
 using System.Collections.Generic;
 
-public enum BGMType
-{
-    Invalid = -1,
-
-    MainTheme,
-    Ending,
-
-    Town1,
-    Town2,
-
-    WorldMap1,
-    WorldMap2,
-
-    Battle1,
-    Battle2,
-
-    VS_EvilGod,
-    VS_FinalBoss,
-
-    QuestCompleted,
-    Lose
-}
 public static class BGMTypeUtil
 {
     private static EnumParser<BGMType> _parser = new EnumParser<BGMType>();

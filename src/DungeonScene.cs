@@ -1699,7 +1699,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 	private EventCharacter instantiateEventCharacter(EventCharacterType type, Side side, string sprite)
 	{
 		// type
-		if(type == EventCharacterType.Invalid) {
+		if(type == EventCharacterType.None) {
 			return null;
 		}
 

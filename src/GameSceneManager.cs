@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
 using AssetBundles;
-using dalrolor.Extensions;
 
 public class GameSceneManager : SingletonGameObject<GameSceneManager>
 {

@@ -7,11 +7,11 @@ using UnityEngine;
 public class IdentificationScrollView : AbstractItemScrollView<IdentificationData, IdentificationCell>
 {
     /// <summary>
-    /// Unassigned acts as "all categories", so every entry passes the filter.
+    /// Invalid acts as "all categories", so every entry passes the filter.
     /// </summary>
     protected override bool match(IdentificationData data)
     {
-        if (category == ItemCategory.Unassigned)
+        if (category == ItemCategory.Invalid)
         {
             return true;
         }

@@ -106,7 +106,7 @@ public class ItemDetailDialog : AbstractCommonSimpleDialog {
 		}
 
 		foreach (ElementType type in System.Enum.GetValues(typeof(ElementType))) {
-			if (type == ElementType.Non) {
+			if (type == ElementType.None) {
 				continue;
 			}
 			// neededOrbs is indexed by element value, one icon per required orb; for example a
@@ -122,7 +122,7 @@ public class ItemDetailDialog : AbstractCommonSimpleDialog {
 
 		// Unlike the needed row, this makes one icon per entry in orbs, skipping Non entries.
 		foreach (var type in this._itemData.master.orbs) {
-			if (type == ElementType.Non) {
+			if (type == ElementType.None) {
 				continue;
 			}
 			// オーブアイコン作成

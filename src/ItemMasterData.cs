@@ -198,7 +198,7 @@ public class ItemMasterData : AbstractMasterData<ItemMasterData.Indexes>
     /// Needed orb counts per element, indexed by the element cast to int; elements without a column
     /// stay 0.
     /// </summary>
-    public uint[] neededOrbs = new uint[Enum.GetValues(typeof(ElementType)).Length].fill(0);
+    public uint[] neededOrbs = new uint[Enum.GetValues(typeof(ElementType)).Length].fill(0u);
     public uint salePrice;
     public uint identificationPrice;
     public uint unidentifiedSalePrice;

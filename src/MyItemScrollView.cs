@@ -52,14 +52,14 @@ public class MyItemScrollView : AbstractMyItemScrollView<MyItemData, MyItemCell>
 
     protected override bool match(MyItemData data)
     {
-        // Unassigned in either filter means no restriction, and both filters must pass.
+        // Unassigned/Invalid in either filter means no restriction, and both filters must pass.
         if (repository != ItemRepository.Unassigned && data.repository != repository)
         {
             return false;
         }
 
         // カテゴリ。
-        if (category != ItemCategory.Unassigned && data.item.category != category)
+        if (category != ItemCategory.Invalid && data.item.category != category)
         {
             return false;
         }

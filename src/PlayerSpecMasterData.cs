@@ -59,7 +59,7 @@ public class PlayerSpecMasterData : AbstractMasterData<PlayerSpecMasterData.Inde
 	public uint bagCapacity4 = 1;
 	public uint costInitial = 1;
 	public uint costFinal = 1;
-	public CurveType costCurve = CurveType.UNKNOWN;
+	public CurveType costCurve = CurveType.Linear;
 	public uint expBase = 100;
 	public uint expRatio = 10;
 	
@@ -72,7 +72,7 @@ public class PlayerSpecMasterData : AbstractMasterData<PlayerSpecMasterData.Inde
 		tryGetUint(values, indexes.bagCapacity4, ref bagCapacity4);
 		tryGetUint(values, indexes.costInitial, ref costInitial);
 		tryGetUint(values, indexes.costFinal, ref costFinal);
-		// The curve column is parsed only when it is present; otherwise the curve stays UNKNOWN.
+		// The curve column is parsed only when it is present; otherwise the curve stays Linear.
 		if(0 <= indexes.costCurve) { costCurve = CurveTypeUtil.parse(values[indexes.costCurve]); }
 		tryGetUint(values, indexes.expBase, ref expBase);
 		tryGetUint(values, indexes.expRatio, ref expRatio);

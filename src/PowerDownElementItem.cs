@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Thrown item that adds a power-down status effect on the enemy for the element, lasting

@@ -200,8 +200,8 @@ public class PurchaseDialog : AbstractCommonYesNoDialog {
 
   // 持ちかばん、収納BOXに持てるかどうか.
   private bool checkBringableItems() {
-    // Null means no destination has been chosen yet, so nothing counts as bringable.
-    if (_targetRepository == ItemRepository.Null) {
+    // Unassigned means no destination has been chosen yet, so nothing counts as bringable.
+    if (_targetRepository == ItemRepository.Unassigned) {
       return false;
     }
 

@@ -40,8 +40,8 @@ public class PurchaseScrollView : AbstractItemScrollView<PurchaseCell.Data, Purc
 	}
 
 	protected override bool match(PurchaseCell.Data data) {
-		// Unassigned means no filter, so every product is shown.
-		if (category == ItemCategory.Unassigned) {
+		// Invalid means no filter, so every product is shown.
+		if (category == ItemCategory.Invalid) {
 			return true;
 		}
 

@@ -83,9 +83,9 @@ public class QuestBattleDetailCell : AbstractDataCell<QuestBattleDetailCell.Data
 
     { // 属性
       OrbIcon element;
-      // Each setup call with a non-Normal element adds one more icon and does not clear earlier
-      // ones. Only a Normal element clears the root.
-      if (enemyBattleData.element != OrbType.Normal) {
+      // Each setup call with a non-None element adds one more icon and does not clear earlier
+      // ones. Only a None element clears the root.
+      if (enemyBattleData.element != ElementType.None) {
         element = UnityEngine.Object.Instantiate(_orbIconPrefab);
         element.transform.SetParent(_elementRoot, false);
         element.type = enemyBattleData.element;

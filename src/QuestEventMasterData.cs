@@ -42,14 +42,14 @@ public class QuestEventMasterData : AbstractMasterData<QuestEventMasterData.Inde
 	}
 	
 	public string key = string.Empty;
-	public EventType type = EventType.UNKNOWN;
+	public EventType type = EventType.Invalid;
 	/// <summary>
 	/// wait and known default to true when their columns are missing.
 	/// </summary>
 	public bool wait = true;
 	public float duration = 0.0f;
 	public bool known = true;
-	public EventCharacterType character = EventCharacterType.UNKNOWN;
+	public EventCharacterType character = EventCharacterType.None;
 	public string path = string.Empty;
 	public string title = string.Empty;
 	public string text = string.Empty;
@@ -61,7 +61,7 @@ public class QuestEventMasterData : AbstractMasterData<QuestEventMasterData.Inde
 		tryGetBool(values, indexes.wait, ref wait);
 		tryGetBool(values, indexes.known, ref known);
 		tryGetFloat(values, indexes.duration, ref duration);
-		// Each enum is parsed only when its column exists, so a missing column leaves UNKNOWN.
+		// Each enum is parsed only when its column exists, so a missing column leaves Invalid/None.
 		if(0 <= indexes.character) character = EventCharacterTypeUtil.parse(values[indexes.character]);
 		tryGetText(values, indexes.path, ref path);
 		tryGetLocalizedText(values, indexes.title, indexes.titleLocalized, ref title, "-");

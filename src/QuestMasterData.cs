@@ -44,11 +44,11 @@ public class QuestMasterData : AbstractMasterData<QuestMasterData.Indexes> {
 	
 	public string key = string.Empty;
 	public string name = string.Empty;
-	public QuestType type = QuestType.UNKNOWN;
+	public QuestType type = QuestType.Normal;
 	public string dungeonKey = string.Empty;
 	public uint rank = 1;
 	public uint money = 0;
-	public BGMType bgm = BGMType.UNKNONW;
+	public BGMType bgm = BGMType.Invalid;
 	public string background = string.Empty;
 	public string foreground = string.Empty;
 	public string triggerKey = string.Empty;

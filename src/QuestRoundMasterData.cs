@@ -44,7 +44,7 @@ public class QuestRoundMasterData : AbstractMasterData<QuestRoundMasterData.Inde
 	public uint probability = 0;
 	public bool isSequence = false;
 	public bool isSpecialBoss = false;
-	public BGMType bgm = BGMType.UNKNONW;
+	public BGMType bgm = BGMType.Invalid;
 	public string preEventKey = string.Empty;
 	public string postEventKey = string.Empty;
 	

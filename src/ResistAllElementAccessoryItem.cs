@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 public class ResistAllElementAccessoryItem : AbstractAccessoryItem {
 	public ResistAllElementAccessoryItem( ItemMasterData data ) : base( data ) {

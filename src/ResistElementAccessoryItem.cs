@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 public class ResistElementAccessoryItem : AbstractElementAccessoryItem {
 	public ResistElementAccessoryItem( ItemMasterData data ) : base( data ) {

@@ -51,14 +51,14 @@ public class SaleScrollView : AbstractMyItemScrollView<MyItemData, SaleCell> {
     /// <param name="data">Data.</param>
     protected override bool match(MyItemData data) {
         // 指定リポジトリにあるかどうか.
-        if(repository != ItemRepository.All) {
+        if(repository != ItemRepository.Unassigned) {
             if(data.repository != repository) {
                 return false;
             }
         }
 
         // 指定カテゴリかどうか.
-        if(category != ItemCategory.All) {
+        if(category != ItemCategory.Invalid) {
             if(data.item.category != category) {
                 return false;
             }

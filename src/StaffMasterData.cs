@@ -45,7 +45,7 @@ public class StaffMasterData : AbstractMasterData<StaffMasterData.Indexes> {
 		}
 	}
 	
-	public StaffType type = StaffType.UNKNOWN;
+	public StaffType type = StaffType.Invalid;
 	/// <summary>
 	/// newPage has no explicit initializer, so it defaults to false.
 	/// </summary>

@@ -1,25 +1,16 @@
-using UnityEngine;
-using FullInspector;
+/*===============================================================================
 
-/// <summary>
-/// Parsed from the staff table's Type column through the shared enum parser.
-/// </summary>
+	スタッフタイプ列挙子
+
+	[ StaffType.cs ]
+
+===============================================================================*/
 public enum StaffType {
-	UNKNOWN,
-	HEADING,
-	PRODUCER,
-	DIRECTOR,
-	MAIN_PROGRAMMER,
-	CHIEF_DESIGNER,
-	MUSIC,
-	OTHER,
-	MEMBER_A,
-	MEMBER_B,
-	MEMBER_C,
-	NONE
-};
-public class StaffTypeUtil {
-	public static StaffType parse(string str) {
-		return EnumUtil<StaffType>.parse(str);
-	}
+	  /// <summary>
+	  /// Kinds of credits entry.
+	  /// </summary>
+	  Invalid		//!< 無効
+	, Person		//!< 人物
+	, TitleLogo		//!< タイトルロゴ
+	, JalraTia		//!< 会社ロゴ（最後のスタッフロール専用）
 }

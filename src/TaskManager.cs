@@ -9,4 +9,7 @@ public interface ITask {
 public enum TaskResult {
 	  Continue
 	, Finished
+	, End = Finished
+	, ContinueSameFrame = Continue
+	, Running = Continue
 }

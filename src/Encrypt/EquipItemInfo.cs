@@ -1,5 +1,3 @@
-using PlayState;
-using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

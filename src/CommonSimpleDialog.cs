@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// タイトルとメッセージを表示する OK ダイアログ (UIRoot.showInformation).
+/// </summary>
+public class CommonSimpleDialog : AbstractCommonSimpleDialog {
+	//=========================================================================
+	// 変数
+	//=========================================================================
+	/// <summary>
+	/// メッセージ文字.
+	/// </summary>
+	[SerializeField]
+	private Text _messageText = null;
+
+	//=========================================================================
+	// public
+	//=========================================================================
+	/// <summary>
+	/// セットアップ.
+	/// </summary>
+	public void setup(string title, string message) {
+		this.frame.title.text = title;
+		this._messageText.text = message;
+	}
+
+	//=========================================================================
+	// Unity
+	//=========================================================================
+	protected override void Awake() {
+		base.Awake();
+		DebugUtil.assert(this._messageText != null, "_messageText is null.");
+	}
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Marker for every master-data row class.
+/// </summary>
+public interface IMasterData {
+}

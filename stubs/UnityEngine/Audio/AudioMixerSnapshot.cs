@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.Audio.AudioMixerSnapshot.
+namespace UnityEngine.Audio
+{
+	public class AudioMixerSnapshot : Object
+	{
+	}
+}

@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.EventSystems.IEventSystemHandler.
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler {}
+}

@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.UI.Outline.
+namespace UnityEngine.UI
+{
+	public class Outline : Shadow
+	{
+		protected Outline() {}
+	}
+}
