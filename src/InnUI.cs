@@ -111,7 +111,7 @@ public class InnUI : AbstractFacilityUI
         }
 
         // 待機時間を飛ばす。
-        scene.checkSalary(ignoreProcessTime: true);
+        scene.checkSalary(forced: true);
 
         AnalyticsUtil.Ads_ReceiveRewards(AdsType.Inn);
     }

@@ -147,7 +147,7 @@ public class WorldMapScene : AbstractGameScene
 			}
 		}
 
-		var town_symbol = _sympolsRoot.GetComponentInChildren<WorldMapTownSymbol>(true);
+		var town_symbol = _townSymbol;
 		town_symbol.refresh();
 
 		// リンクを一旦削除してから作り直す
