@@ -37,7 +37,7 @@ public static class GameHarness
 
 	public static void runUntilScene(string sceneName)
 	{
-		runUntil(() => SceneManager.GetActiveScene().name == sceneName && UnityEngine.Object.FindObjectOfType<AbstractScene>() != null, "scene " + sceneName);
+		runUntil(() => SceneManager.GetActiveScene().name == sceneName, "scene " + sceneName);
 		PlayerLoop.run(30);
 	}
 
