@@ -163,7 +163,7 @@ public abstract class AbstractGameScene : AbstractScene
 	}
 
 	// オープニングへ移動
-	protected bool goOpening(bool skipFade)
+	protected bool goOpening(bool skipFade = true)
 	{
 		var play_data = SingletonGameObject<DataManager>.instance.playData;
 

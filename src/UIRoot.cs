@@ -5,6 +5,7 @@ using UnityEngine;
 /// シーンのUIのルート.
 /// ダイアログを背景の前に生成して重ねて管理し, カットインとUIエフェクトの親を持つ.
 /// </summary>
+[RequireComponent(typeof(CanvasGroup))]
 public class UIRoot : MonoBehaviour {
 	//=========================================================================
 	// 変数
@@ -50,8 +51,11 @@ public class UIRoot : MonoBehaviour {
 		get { return this._canvas; }
 	}
 
+	/// <summary>
+	/// シーンの Awake (UIRoot の Awake より前) からも使われる.
+	/// </summary>
 	public CanvasGroup canvasGroup {
-		get { return this._canvasGroup; }
+		get { return this._canvasGroup != null ? this._canvasGroup : GetComponent<CanvasGroup>(); }
 	}
 
 	public AbstractUIController controller {

@@ -16,6 +16,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(sceneName);
 			go._activeSelf = false;
+			go._blank = true;
 			var type = findType(sceneName + "Scene", typeof(MonoBehaviour), true);
 			if (type != null)
 			{
@@ -106,6 +107,7 @@ namespace UnityEngine
 		{
 			if (ReferenceEquals(owner, null)) return new GameObject(name, true);
 			var go = new GameObject(name, owner._isAsset);
+			go._blank = true;
 			go.transform._parent = owner.transform;
 			owner.transform._children.Add(go.transform);
 			return go;

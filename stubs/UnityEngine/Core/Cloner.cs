@@ -38,6 +38,7 @@ namespace UnityEngine
 		private static GameObject copyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
 			var copy = new GameObject(source.name);
+			copy._blank = source._blank || source._isAsset;
 			copy._activeSelf = !ReferenceEquals(parent, null) && source._activeSelf;
 			copy.transform.copyFrom(source.transform);
 			map[source] = copy;

@@ -10,6 +10,8 @@ namespace UnityEngine
 		internal bool _activeSelf = true;
 		// Part of a blank prefab: kept out of the scene, never woken, and it adds a component it is asked for.
 		internal readonly bool _isAsset;
+		// Made blank for a scene's or prefab's missing content: like a blank prefab, it adds a component it is asked for.
+		internal bool _blank;
 		internal bool _keepOnLoad;
 		private readonly Transform _transform;
 
@@ -100,11 +102,15 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			var found = find(type);
-			if (found == null && _isAsset && !type.IsAbstract && typeof(Component).IsAssignableFrom(type))
+			if (found == null && (_isAsset || _blank) && !type.IsAbstract && typeof(Component).IsAssignableFrom(type))
 			{
 				int first = _components.Count;
 				found = addSilently(type);
 				for (int i = first; i < _components.Count; i++) BlankObjects.fill(_components[i], this, new List<Type> { _components[i].GetType() });
+				if (activeInHierarchy)
+				{
+					for (int i = first; i < _components.Count; i++) PlayerLoop.wake(_components[i]);
+				}
 			}
 			return found;
 		}

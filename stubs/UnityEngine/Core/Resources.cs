@@ -60,6 +60,13 @@ namespace UnityEngine
 			{
 				return cached(keyPrefix + "TextAsset|" + path, () => new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) });
 			}
+			// A ScriptableObject asset file names its class on an "m_Script: Name" line, as a Unity .asset does; its fields are blank.
+			if (file != null && type.IsAssignableFrom(typeof(ScriptableObject)))
+			{
+				string script = File.ReadAllLines(file).Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("m_Script:", StringComparison.Ordinal));
+				var named = script == null ? null : BlankObjects.findType(script.Substring(9).Trim(), typeof(ScriptableObject), true);
+				if (named != null) return cached(keyPrefix + "Script|" + path, () => BlankObjects.asset(named, assetName(path), new List<Type>()));
+			}
 			return blank(keyPrefix, path, type);
 		}
 
@@ -86,6 +93,7 @@ namespace UnityEngine
 		private static string findFile(string path)
 		{
 			string full = Path.Combine(root, path);
+			if (File.Exists(full)) return full;
 			string folder = Path.GetDirectoryName(full);
 			if (!Directory.Exists(folder)) return null;
 			return Directory.GetFiles(folder, Path.GetFileName(full) + ".*")

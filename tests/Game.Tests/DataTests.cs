@@ -1,0 +1,145 @@
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Master data, save data and play data, through DataManager with the shipped tables.
+/// </summary>
+[Collection("Engine")]
+public class DataTests
+{
+	const string playDataFile = SaveDataUtil.root + SaveDataUtil.playDataPath + SaveDataUtil.extension;
+
+	// A fresh engine and data folder, no save (the save folder is fixed at its first use): a new game.
+	static DataManager newGame()
+	{
+		GameHarness.reset();
+		SaveDataUtil.delete();
+		return DataManager.instance;
+	}
+
+	// A fresh engine over the same data folder: DataManager loads the save.
+	static DataManager restart()
+	{
+		PlayerLoop.reset();
+		return DataManager.instance;
+	}
+
+	static ItemData items(string key, uint count)
+	{
+		return new ItemData(ItemFactory.getMasterData(key), count, true);
+	}
+
+	[Fact]
+	public void blankCellsContinueThePreviousRow()
+	{
+		var data = newGame();
+		// A blank Key adds the row to the last named quest, a blank Timing to the last timing.
+		Assert.Equal(2, data.quests["q_field1"].encounters.Count);
+		Assert.Equal(3, data.tutorialQuestEvents[TutorialQuestEventTiming.Opening].events.Count);
+		// A blank TriggerKey chains the quest to the previous non-opening one.
+		Assert.Equal("q_tut1", data.quests["q_tut2"].master.triggerKey);
+		Assert.Equal(string.Empty, data.quests["q_opening"].master.triggerKey);
+	}
+
+	[Fact]
+	public void aSavedGameLoadsBackTheSame()
+	{
+		var data = newGame();
+		data.playData.addMoney(234);
+		data.playData.itemsInBag.addNewUnidentifiedItem(ItemFactory.getMasterData("potion"));
+		data.playData.completedQuests.Add("q_tut1");
+		data.dungeonPlayData = new DungeonPlayData();
+		data.dungeonPlayData.questKey = "q_field1";
+		data.dungeonPlayData.progress = 2;
+		data.dungeonPlayData.status = new PlayerBattleCharacterStatusLocalData();
+		data.dungeonPlayData.status.hp = 40;
+		data.dungeonPlayData.status.orbs.add(ElementType.Fire);
+		string before = JsonUtility.ToJson(data.playData) + JsonUtility.ToJson(data.dungeonPlayData);
+		data.save();
+
+		var bytes = FileSystem.readBytes(playDataFile, PathType.Internal);
+		Assert.Equal("SAV", Encoding.ASCII.GetString(bytes, 0, 3));
+		Assert.DoesNotContain("q_tut1", Encoding.UTF8.GetString(bytes));
+
+		data = restart();
+		Assert.False(data.playData.isNewData);
+		Assert.Equal(before, JsonUtility.ToJson(data.playData) + JsonUtility.ToJson(data.dungeonPlayData));
+	}
+
+	[Fact]
+	public void aBrokenSaveIsRestoredFromTheBackup()
+	{
+		var data = newGame();
+		data.playData.addMoney(100);
+		data.save();
+		ulong money = data.playData.money;
+		data.playData.addMoney(1);
+		data.save();
+		FileSystem.writeText(playDataFile, "broken", PathType.Internal);
+
+		Assert.Equal(money, restart().playData.money);
+	}
+
+	[Fact]
+	public void aPlainTextSaveIsRead()
+	{
+		var data = newGame();
+		data.playData.addMoney(777);
+		ulong money = data.playData.money;
+		FileSystem.writeText(playDataFile, JsonUtility.ToJson(data.playData), PathType.Internal);
+
+		Assert.Equal(money, restart().playData.money);
+	}
+
+	[Fact]
+	public void moneyStaysBetweenZeroAndTheCap()
+	{
+		var play = newGame().playData;
+		play.setMoney(9999999999999990);
+		play.addMoney(100);
+		Assert.Equal(9999999999999999UL, play.money);
+		play.subtractMoney(ulong.MaxValue);
+		Assert.Equal(0UL, play.money);
+	}
+
+	[Fact]
+	public void aNewGameHoldsThePresetsAndStacksMoveBetweenBagAndBox()
+	{
+		var play = newGame().playData;
+		var bag = play.itemsInBag;
+		var box = play.itemsInBox;
+		Assert.Equal(3u, bag.getIdentifiedItemCount("potion"));
+		Assert.Equal(2u, box.getIdentifiedItemCount("potion"));
+		Assert.DoesNotContain(bag.identifiedItems, item => item.key == "antidote");
+
+		uint bagCount = bag.totalCount;
+		var moved = bag.moveIdentifiedItem(box, "potion", 2);
+		Assert.Equal(4u, moved.count);
+		Assert.Equal(1u, bag.getIdentifiedItemCount("potion"));
+		Assert.Equal(bagCount - 2, bag.totalCount);
+
+		bag.removeIdentifiedItem("potion", 5);
+		Assert.DoesNotContain(bag.identifiedItems, item => item.key == "potion");
+	}
+
+	[Fact]
+	public void whatCanBeBroughtIsLimitedByCapacityCostAndTheSameItemCap()
+	{
+		var play = newGame().playData;
+		Assert.Empty(play.canBringItemsTo(new[] { items("potion", 1) }, ItemRepository.Bag));
+
+		// Over the bag's capacity and cost, but not the box's; the box has no cost.
+		var many = new[] { items("ring_hp", play.bagCapacity) };
+		Assert.Equal(new[] { ItemManagementErrorType.CostOver, ItemManagementErrorType.CapacityOver }, play.canBringItemsTo(many, ItemRepository.Bag));
+		Assert.Empty(play.canBringItemsTo(many, ItemRepository.ItemBox));
+
+		// At most 99 of one identified item; unidentified ones do not stack.
+		var box = play.itemsInBox;
+		box.addIdentifiedItem("potion", 99 - box.getIdentifiedItemCount("potion"));
+		Assert.Contains(ItemManagementErrorType.SameItemCountOver, play.canBringItemsTo(new[] { items("potion", 1) }, ItemRepository.ItemBox));
+		Assert.True(box.canBringSameItemByCount(new ItemData(ItemFactory.getMasterData("potion"), false)));
+		box.removeIdentifiedItem("potion", 1);
+		Assert.True(box.canBringSameItemByCount(items("potion", 1)));
+	}
+}
