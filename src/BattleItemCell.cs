@@ -71,14 +71,10 @@ public class BattleItemCell : AbstractDataCell<BattleItemData> {
 	public override void refresh() {
 		base.refresh();
 
-		// An unidentified item is always one.
-		var item = this.data.item as ItemLocalData;
-		this._countText.text = (item != null ? item.count : 1).ToString();
-
 		this.canvasGroup.interactable = this.data.available;
 		this.canvasGroup.blocksRaycasts = this.data.available;
 
-		this.refreshAvailability();
+		this.refreshCount();
 	}
 
 	//=========================================================================
@@ -96,18 +92,21 @@ public class BattleItemCell : AbstractDataCell<BattleItemData> {
 	protected override void Update() {
 		base.Update();
 
-		// Orbs change during the battle, so the mark follows them every frame.
-		this.refreshAvailability();
+		// The count and the orbs change during the battle, so the cell follows them every frame.
+		this.refreshCount();
 	}
 
 	//=========================================================================
 	// private
 	//=========================================================================
-	private void refreshAvailability() {
+	private void refreshCount() {
 		if(this.data == null) {
 			return;
 		}
 
+		// An unidentified item is always one.
+		var item = this.data.item as ItemLocalData;
+		this._countText.text = (item != null ? item.count : 1).ToString();
 		this._unavailableIndicator.SetActive(!this.data.battleItem.available);
 	}
 
