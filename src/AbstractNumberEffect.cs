@@ -16,6 +16,7 @@ public class AbstractNumberEffect : AbstractUIEffect {
 	//=========================================================================
 	public void setup(uint value) {
 		this._numberText.text = value.ToString();
+		this.play();
 	}
 
 	//=========================================================================

@@ -15,9 +15,12 @@ public abstract class AbstractUIEffect : MonoBehaviour {
 	private float _lifetime = 1.0f;
 
 	//=========================================================================
-	// Unity
+	// protected
 	//=========================================================================
-	protected virtual void Start() {
+	/// <summary>
+	/// 表示を始める. 表示時間が過ぎると自身を破棄する (元のプレハブは破棄しない).
+	/// </summary>
+	protected void play() {
 		this.StartCoroutine(this.destroyAfterLifetime());
 	}
 

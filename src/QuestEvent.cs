@@ -17,10 +17,6 @@ public class QuestEvent {
 		this._isEnding = isEnding;
 	}
 
-	public QuestEventData data {
-		get { return this._data; }
-	}
-
 	protected DungeonScene scene {
 		get { return (DungeonScene)SingletonGameObject<GameSceneManager>.instance.currentScene; }
 	}

@@ -69,22 +69,20 @@ public class StaffView : MonoBehaviour
 		this._titleLogo.SetActive(type == StaffType.TitleLogo);
 		this._companyLogo.SetActive(type == StaffType.JalraTia);
 
-		if(type != StaffType.Person) {
-			return;
-		}
-
 		// One block of lines a row, blocks parted by an empty line.
 		var blocks = new List<string>();
-		foreach(var staff in page.staffs) {
-			var lines = new List<string>();
-			foreach(var text in new string[] { staff.parts, staff.company, staff.post, staff.group, staff.names }) {
-				if(!string.IsNullOrEmpty(text)) {
-					lines.Add(text);
+		if(type == StaffType.Person) {
+			foreach(var staff in page.staffs) {
+				var lines = new List<string>();
+				foreach(var text in new string[] { staff.parts, staff.company, staff.post, staff.group, staff.names }) {
+					if(!string.IsNullOrEmpty(text)) {
+						lines.Add(text);
+					}
 				}
+				blocks.Add(string.Join("\n", lines));
 			}
-			blocks.Add(string.Join("\n", lines));
 		}
-		this._titleText.text = page.title;
+		this._titleText.text = (type == StaffType.Person) ? page.title : string.Empty;
 		this._staffText.text = string.Join("\n\n", blocks);
 	}
 

@@ -11,10 +11,6 @@ public class TutorialQuestEvent {
 		this._data = data;
 	}
 
-	public TutorialQuestEventData data {
-		get { return this._data; }
-	}
-
 	/// <summary>
 	/// True once every entry has run.
 	/// </summary>
@@ -27,8 +23,8 @@ public class TutorialQuestEvent {
 	}
 
 	public void preprocess() {
-		// As in the town tutorial, no entry is set up ahead, so a tutorial with entries is never
-		// done here.
+		// As in the town tutorial, no entry is set up ahead: nextTutorial takes a tutorial that
+		// is done at once to no state at all.
 		while(this._index < this._data.events.Count) {
 			TutorialQuestEventMasterData	data = this._data.events[this._index];
 			if(!this.preprocess(data)) {

@@ -23,6 +23,11 @@ public static class GameHarness
 		Directory.CreateDirectory(path);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", path);
 		PlayerLoop.reset();
+		// The device's folders live under the persistent data folder: forget the ones FileSystem found for the last test.
+		foreach (var name in new[] { "_internalRoot", "_externalRoot" })
+		{
+			typeof(FileSystem).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		}
 		return path;
 	}
 

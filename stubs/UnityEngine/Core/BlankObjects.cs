@@ -11,9 +11,14 @@ namespace UnityEngine
 		private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
 		private static bool _loadedAll;
 
+		// While a scene is filled, its name: a field of type [Abstract]Y holds the scene's own subclass <name>Y if there is one
+		// (the Town's UI controller is a TownUIController), as the scene's content did.
+		private static string _sceneName;
+
 		// One GameObject named after the scene holding the component class <name>Scene, woken once filled.
 		internal static GameObject scene(string sceneName)
 		{
+			_sceneName = sceneName;
 			var go = new GameObject(sceneName);
 			go._activeSelf = false;
 			go._blank = true;
@@ -28,6 +33,7 @@ namespace UnityEngine
 			{
 				Debug.LogWarning("No scene class " + sceneName + "Scene");
 			}
+			_sceneName = null;
 			go.SetActive(true);
 			return go;
 		}
@@ -85,6 +91,11 @@ namespace UnityEngine
 			if (type == typeof(GameObject)) return child(owner, name);
 			if (typeof(Component).IsAssignableFrom(type))
 			{
+				if (_sceneName != null)
+				{
+					var scened = findType(_sceneName + (type.Name.StartsWith("Abstract") ? type.Name.Substring(8) : type.Name), type, false);
+					if (scened != null && !path.Contains(scened)) type = scened;
+				}
 				var go = child(owner, name);
 				int first = go._components.Count;
 				var component = go.addSilently(type);
