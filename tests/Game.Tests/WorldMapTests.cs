@@ -12,11 +12,10 @@ public class WorldMapTests : IDisposable
 {
 	private const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-	// A receipt or save a test made is not left for the next one.
+	// A receipt a test recorded is not left for the next one.
 	public void Dispose()
 	{
 		IAPManager.clearReceiptsForTest();
-		SaveDataUtil.delete();
 	}
 
 	//----- Jobs.
@@ -181,8 +180,6 @@ public class WorldMapTests : IDisposable
 	private static WorldMapScene enterMap(string[] completedQuests, string receipt = null, TutorialFlag flag = TutorialFlag.Opening)
 	{
 		GameHarness.reset();
-		// The save folder is read once per run (FileSystem.internalRoot), so the last test's save is removed.
-		SaveDataUtil.delete();
 		IAPManager.clearReceiptsForTest();
 		if (receipt != null) IAPManager.recordReceiptForTest(receipt);
 		GameHarness.start("Title");
