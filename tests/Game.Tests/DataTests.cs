@@ -40,6 +40,8 @@ public class DataTests
 		// A blank TriggerKey chains the quest to the previous non-opening one.
 		Assert.Equal("q_tut1", data.quests["q_tut2"].master.triggerKey);
 		Assert.Equal(string.Empty, data.quests["q_opening"].master.triggerKey);
+		// A backslash before a comma keeps the comma inside the cell.
+		Assert.Equal("給料日, 今日の給料をもらいました！", data.locale.sns.getTextOrEmpty("twitter_message"));
 	}
 
 	[Fact]
