@@ -37,8 +37,6 @@ public class UIRoot : MonoBehaviour {
 	[SerializeField]
 	private Transform _uiEffectRoot = null;
 
-	private CanvasGroup _canvasGroup;
-
 	/// <summary>
 	/// 開いているダイアログ. 古い順.
 	/// </summary>
@@ -55,7 +53,7 @@ public class UIRoot : MonoBehaviour {
 	/// シーンの Awake (UIRoot の Awake より前) からも使われる.
 	/// </summary>
 	public CanvasGroup canvasGroup {
-		get { return this._canvasGroup != null ? this._canvasGroup : GetComponent<CanvasGroup>(); }
+		get { return GetComponent<CanvasGroup>(); }
 	}
 
 	public AbstractUIController controller {
@@ -135,10 +133,5 @@ public class UIRoot : MonoBehaviour {
 		DebugUtil.assert(this._dialogRoot != null, "_dialogRoot is null.");
 		DebugUtil.assert(this._cutInRoot != null, "_cutInRoot is null.");
 		DebugUtil.assert(this._uiEffectRoot != null, "_uiEffectRoot is null.");
-
-		this._canvasGroup = GetComponent<CanvasGroup>();
-		if(this._canvasGroup == null) {
-			this._canvasGroup = this.gameObject.AddComponent<CanvasGroup>();
-		}
 	}
 }
