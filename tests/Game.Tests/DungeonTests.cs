@@ -176,8 +176,9 @@ public class DungeonTests : IDisposable
 	internal static void useItem(DungeonScene scene, string key)
 	{
 		GameHarness.tap(scene, "onClickItem");
-		var cell = all<BattleItemCell>().First(c => c.data != null && c.item.key == key);
-		GameHarness.tap(cell, "onDecide");
+		var cell = all<BattleItemCell>().First(c => c.item.key == key);
+		GameHarness.tap(cell, "onDecide", 1);
+		runUntilTurnEnds(scene);
 	}
 
 	/// <summary>
@@ -186,16 +187,27 @@ public class DungeonTests : IDisposable
 	internal static void defeat(DungeonScene scene, string key)
 	{
 		var enemy = scene.enemyBattleCharacter;
+		runUntilPlayersTurn(scene);
 		while (enemy.alive) {
-			runUntilPlayersTurn(scene);
 			useItem(scene, key);
+			runUntil(() => isPlayersTurn(scene) || !enemy.alive, "the player's turn or the kill");
+			PlayerLoop.run(30);
 		}
 	}
 
 	internal static void fight(DungeonScene scene)
 	{
 		runUntilPlayersTurn(scene);
-		GameHarness.tap(scene, "onClickFight");
+		GameHarness.tap(scene, "onClickFight", 1);
+		runUntilTurnEnds(scene);
+	}
+
+	/// <summary>
+	/// Runs until the command tapped is taken (the turn can be over within the player's 60 frames).
+	/// </summary>
+	internal static void runUntilTurnEnds(DungeonScene scene)
+	{
+		runUntil(() => state(scene) != DungeonScene.State.PlayerAction, "the command to be taken");
 	}
 
 	internal static void runUntilScene(string name)
@@ -204,12 +216,6 @@ public class DungeonTests : IDisposable
 	}
 
 	//----- Jobs.
-
-	/// <summary>
-	/// Waits that the engine stand-in does not end yet: a cut-in's and a thrown item's end, a down
-	/// enemy's state, and number effects whose prefab references live in the blank scene.
-	/// </summary>
-	private const string waitsForPrefabContent = "waits for the content the missing prefabs gave (cut-ins and thrown items that end, a down state that holds, prefab references out of the scene)";
 
 	[Fact]
 	public void d1_aNewGameEntersTheOpeningAndASavedRunResumesAtItsRound()
@@ -229,7 +235,7 @@ public class DungeonTests : IDisposable
 		Assert.Equal(2u, scene.enemyBattleCharacter.data.level);
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d2_roundsMeetAnEnemyOrATreasureTheBossLastAndSaveTheProgress()
 	{
 		var scene = savedRun("q_field1", 1, play => play.itemsInBag.addIdentifiedItem("fire_orb", 40));
@@ -240,7 +246,7 @@ public class DungeonTests : IDisposable
 		Assert.Equal("golem", ((EnemyBattleCharacterData)scene.enemyBattleCharacter.data).master.key);
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d3_theSwordMissesButAHumanEnemyTakesOne()
 	{
 		var scene = savedRun("q_tut2");
@@ -250,7 +256,7 @@ public class DungeonTests : IDisposable
 		Assert.Equal(goblin.maxHp - 1, goblin.hp);
 	}
 
-	[Theory(Skip = waitsForPrefabContent)]
+	[Theory]
 	[InlineData("potion")]
 	[InlineData("potion_ratio")]
 	[InlineData("regen_herb")]
@@ -339,7 +345,7 @@ public class DungeonTests : IDisposable
 		}
 	}
 
-	[Theory(Skip = waitsForPrefabContent)]
+	[Theory]
 	[InlineData("act_wait")]
 	[InlineData("act_bite")]
 	[InlineData("act_crush")]
@@ -371,7 +377,7 @@ public class DungeonTests : IDisposable
 		}
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d5_onItsTurnTheEnemyActsWhenItsCountRunsOutAndCountsAgain()
 	{
 		var scene = savedRun("q_tut1");
@@ -379,12 +385,12 @@ public class DungeonTests : IDisposable
 		var data = (EnemyBattleCharacterData)enemy.data;
 		while (scene.playerBattleCharacter.hp == 100) {
 			fight(scene);
+			runUntilPlayersTurn(scene);
 		}
-		runUntilPlayersTurn(scene);
 		Assert.InRange(enemy.actionWaitCount, data.minCount, data.maxCount);
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d6_aStatusEffectActsEachCountAndEnds()
 	{
 		var scene = savedRun("q_ex2", 0, play => play.itemsInBag.addIdentifiedItem("poison_needle", 1));
@@ -407,7 +413,7 @@ public class DungeonTests : IDisposable
 		Assert.False(enemy.statusEffects.ContainsKey(StatusEffectType.Poison));
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d7_accessoriesInTheBagAreWornAndABrokenOneLeavesTheBag()
 	{
 		var scene = departure("q_ex2", play => {
@@ -425,7 +431,7 @@ public class DungeonTests : IDisposable
 		}
 		runUntilPlayersTurn(scene);
 		Assert.Equal(0u, playData.itemsInBag.getIdentifiedItemCount("ring_barrier"));
-		Assert.DoesNotContain(all<BattleItemCell>(), c => c.data != null && c.item.key == "ring_barrier");
+		Assert.DoesNotContain(all<BattleItemCell>(), c => c.item.key == "ring_barrier");
 
 		// Thrown, the last ring takes its effect with it.
 		useItem(scene, "ring_hp");
@@ -433,7 +439,7 @@ public class DungeonTests : IDisposable
 		Assert.Equal(100u, player.maxHp);
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d8_aKillGivesTheBattleResultWithExpMoneyAndDropsIntoTheBag()
 	{
 		var scene = savedRun("q_tut1", 0, play => {
@@ -451,10 +457,10 @@ public class DungeonTests : IDisposable
 		Assert.Equal(1005ul, playData.money);
 		GameHarness.tap(GameHarness.find<BattleResultDialog>(), "onClickYes");
 		Assert.Equal(1u, playData.itemsInBag.getIdentifiedItemCount("potion"));
-		Assert.Contains(all<BattleItemCell>(), c => c.data != null && c.item.key == "potion");
+		Assert.Contains(all<BattleItemCell>(), c => c.item.key == "potion");
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d9_theResultsExpRaisesTheLevelWithTheLevelUpDialog()
 	{
 		var scene = savedRun("q_tut1", 0, play => play.itemsInBag.addIdentifiedItem("fire_orb", 9));
@@ -465,7 +471,7 @@ public class DungeonTests : IDisposable
 		Assert.Equal(9u, playData.exp);
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d10_aTreasureGivesAnItemOfTheQuest()
 	{
 		var scene = savedRun("q_orb", 1);
@@ -474,7 +480,7 @@ public class DungeonTests : IDisposable
 		runUntil(() => runData().progress == 2, "the next round");
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d11_escapingCostsTheEscapePenaltyAndGoesBackToTheWorldMap()
 	{
 		var scene = savedRun("q_ex2");
@@ -487,7 +493,7 @@ public class DungeonTests : IDisposable
 		Assert.DoesNotContain("q_ex2", playData.completedQuests);
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d12_losingCostsTheDefeatPenaltyAndGoesBackToTheWorldMap()
 	{
 		var scene = savedRun("q_tut1", 0, null, status(1));
@@ -500,7 +506,7 @@ public class DungeonTests : IDisposable
 		Assert.Null(saved.dungeonPlayData);
 	}
 
-	[Fact(Skip = waitsForPrefabContent)]
+	[Fact]
 	public void d13_winningCompletesTheQuestSavesItsRewardAndGoesBackToTheWorldMap()
 	{
 		var scene = savedRun("q_tut1", 0, play => play.itemsInBag.addIdentifiedItem("fire_orb", 9));

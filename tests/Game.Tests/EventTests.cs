@@ -42,7 +42,7 @@ public class EventTests
 		return (DungeonScene.State)(int)fsm.GetType().GetProperty("currentKey").GetValue(fsm);
 	}
 
-	// Plays as the player reads: taps each new story line and answers each dialog until done; returns what was read.
+	// Plays as the player reads: taps each new story line and answers the top dialog until done; returns what was read.
 	private static List<string> readUntil(Func<bool> done)
 	{
 		var read = new List<string>();
@@ -53,8 +53,9 @@ public class EventTests
 				read.Add(story.lastData.text);
 				GameHarness.tap(story, "onClick");
 			}
-			var dialog = GameHarness.find<AbstractDialog>();
-			if (dialog != null && dialog.opened) {
+			// A dialog opened over another (the level up over the battle result) is answered first.
+			var dialog = DungeonTests.all<AbstractDialog>().LastOrDefault(d => d.opened);
+			if (dialog != null) {
 				read.Add("[" + dialog.GetType().Name + "]");
 				GameHarness.tap(dialog, dialog is AbstractCommonYesNoDialog ? "onClickYes" : "onClickOk");
 			}
@@ -67,7 +68,7 @@ public class EventTests
 	// Wins the battle at hand: the enemy is worn down to 1 HP, then hit by an item.
 	private static void win(DungeonScene scene)
 	{
-		GameHarness.runUntil(() => state(scene) == DungeonScene.State.PlayerAction, "the player's turn");
+		DungeonTests.runUntilPlayersTurn(scene);
 		scene.enemyBattleCharacter.onDamage(scene.enemyBattleCharacter.hp - 1);
 		GameHarness.tap(scene, "onClickItem");
 		var cell = scene.GetComponentsInChildren<BattleItemCell>().First(c => c.item.key == "fire_orb");
@@ -99,14 +100,15 @@ public class EventTests
 		Assert.False(buttons.magic.interactable || buttons.escape.interactable);
 	}
 
-	private const string waitsForBattle = "waits for the battle's prefab content in the engine stand-in (cut-ins, thrown items, number effects)";
-
-	[Fact(Skip = waitsForBattle)]
+	[Fact]
 	public void losingTheOpeningPlaysItsTutorialAndEventThenSetsTheFlag()
 	{
 		var scene = enter("q_opening", 0, true, 1);
-		readUntil(() => state(scene) == DungeonScene.State.PlayerAction);
-		GameHarness.tap(scene, "onClickFight");
+		var player = scene.playerBattleCharacter;
+		while (player.alive) {
+			DungeonTests.fight(scene);
+			DungeonTests.runUntil(() => DungeonTests.isPlayersTurn(scene) || !player.alive, "the enemy's turn");
+		}
 
 		var read = readUntil(() => SceneManager.GetActiveScene().name == "WorldMap");
 
@@ -114,7 +116,7 @@ public class EventTests
 		Assert.True(data.playData.isCompletedTutorial(TutorialFlag.Opening));
 	}
 
-	[Fact(Skip = waitsForBattle)]
+	[Fact]
 	public void theEndingRollsTheStaffPageByPageThenReturnsToTheTitle()
 	{
 		var scene = enter("q_final");

@@ -57,12 +57,13 @@ public static class GameHarness
 	}
 
 	/// <summary>
-	/// What a tap on a button does: calls the public parameterless method on the component, then runs the player's 60 frames.
+	/// What a tap on a button does: calls the public parameterless method on the component, then runs the player's 60 frames
+	/// (fewer when the caller watches what follows).
 	/// </summary>
-	public static void tap(Component component, string method)
+	public static void tap(Component component, string method, int frames = 60)
 	{
 		component.GetType().GetMethod(method, Type.EmptyTypes).Invoke(component, null);
-		PlayerLoop.run(60);
+		PlayerLoop.run(frames);
 	}
 
 	public static T find<T>() where T : UnityEngine.Object

@@ -109,10 +109,10 @@ public class TownTests
 		return town.GetComponentInChildren<T>();
 	}
 
-	// A shown cell that matches (not the blank prefab a list copies its cells from).
+	// A shown cell that matches.
 	public static T cell<T>(Func<T, bool> match) where T : Component
 	{
-		return GameHarness.find<TownScene>().GetComponentsInChildren<T>().First(c => c.name != "_cellPrefab" && match(c));
+		return GameHarness.find<TownScene>().GetComponentsInChildren<T>().First(match);
 	}
 
 	// Taps a category tab of a list.

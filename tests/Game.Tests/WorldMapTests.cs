@@ -217,15 +217,15 @@ public class WorldMapTests : IDisposable
 		return GameHarness.find<QuestDepartureDialog>();
 	}
 
-	// The cells a dialog's scroll view made (not its blank cell prefab).
+	// The cells a dialog's scroll view made.
 	private static QuestSelectionCell[] cells(QuestSelectionDialog dialog)
 	{
-		return dialog.GetComponentsInChildren<QuestSelectionCell>().Where(c => c.data != null).ToArray();
+		return dialog.GetComponentsInChildren<QuestSelectionCell>();
 	}
 
 	private static QuestBattleDetailCell[] cells(QuestBattleDetailDialog dialog)
 	{
-		return dialog.GetComponentsInChildren<QuestBattleDetailCell>().Where(c => c.data != null).ToArray();
+		return dialog.GetComponentsInChildren<QuestBattleDetailCell>();
 	}
 
 	// Each drawn link by the symbol it starts from (a link starts at its dungeon, or at the town for a dungeon linked to it).

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Animator without its controller asset (DESIGN.md "Animator"): every clip
-// lasts 0.5 s of game time, raising a `to…` bool or setting a trigger plays that parameter's state
-// once, and then the animator is back in its entry state. Worked out when asked, from Time.
+// lasts 0.5 s of game time, the entry state's clip starting when the animator wakes; raising a `to…`
+// bool or setting a trigger plays that parameter's state once, and then the animator is back in its
+// entry state, except that a `toDown…` state holds. Worked out when asked, from Time.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,6 +17,11 @@ namespace UnityEngine
 		private float _stateTime;
 		// First frame seen with the playing state at its end; -1 before.
 		private int _endFrame = -1;
+
+		private void Awake() { _stateTime = Time.time; }
+
+		// A downed character stays down until another state is entered.
+		private bool holds { get { return _state != null && _state.StartsWith("toDown", System.StringComparison.Ordinal); } }
 
 		public bool GetBool(string name)
 		{
@@ -43,7 +49,7 @@ namespace UnityEngine
 		{
 			update();
 			float normalizedTime = (Time.time - _stateTime) / clipLength;
-			if (_state != null)
+			if (_state != null && !holds)
 			{
 				normalizedTime = _endFrame >= 0 ? 1f : Mathf.Min(normalizedTime, 1f);
 			}
@@ -67,7 +73,7 @@ namespace UnityEngine
 		// A state holds normalizedTime 1 for the frame it is first seen ended and one frame more.
 		private void update()
 		{
-			if (_state == null) return;
+			if (_state == null || holds) return;
 			if (_endFrame < 0)
 			{
 				if (Time.time - _stateTime >= clipLength - 0.0001f) _endFrame = Time.frameCount;

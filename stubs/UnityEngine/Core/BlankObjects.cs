@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -73,11 +74,13 @@ namespace UnityEngine
 					value = make(type, field.Name, owner, path);
 					if (value != null) field.SetValue(target, value);
 				}
-				else if (SerializedFields.isPlain(type) && !type.IsValueType && !path.Contains(type))
+				else if (SerializedFields.isPlain(type) && !path.Contains(type))
 				{
 					path.Add(type);
 					fill(value, owner, path);
 					path.RemoveAt(path.Count - 1);
+					// A struct is filled in its boxed copy, which goes back into the field.
+					if (type.IsValueType) field.SetValue(target, value);
 				}
 			}
 		}
@@ -96,6 +99,7 @@ namespace UnityEngine
 					var scened = findType(_sceneName + (type.Name.StartsWith("Abstract") ? type.Name.Substring(8) : type.Name), type, false);
 					if (scened != null && !path.Contains(scened)) type = scened;
 				}
+				if (name.EndsWith("Prefab", StringComparison.Ordinal) || isDialog(type)) return prefab(type);
 				var go = child(owner, name);
 				int first = go._components.Count;
 				var component = go.addSilently(type);
@@ -111,6 +115,38 @@ namespace UnityEngine
 			fill(obj, owner, path);
 			path.RemoveAt(path.Count - 1);
 			return obj;
+		}
+
+		// A prefab kept out of the scene for a prefab field: the prefab file named after the type where one ships, else a blank prefab holding it.
+		private static Component prefab(Type type)
+		{
+			string file = !Directory.Exists(Resources.root) ? null
+				: Directory.EnumerateFiles(Resources.root, type.Name + ".prefab", SearchOption.AllDirectories).FirstOrDefault();
+			if (file != null) return (Component)Resources.load("", Path.GetRelativePath(Resources.root, file).Replace(Path.DirectorySeparatorChar, '/'), type);
+			return prefab(type.Name, new[] { type }).find(type);
+		}
+
+		// A prefab holding components of the types, each filled blank.
+		internal static GameObject prefab(string name, IEnumerable<Type> types)
+		{
+			var go = new GameObject(name, true);
+			foreach (var type in types)
+			{
+				int first = go._components.Count;
+				go.addSilently(type);
+				for (int i = first; i < go._components.Count; i++) fill(go._components[i], go, new List<Type> { go._components[i].GetType() });
+			}
+			return go;
+		}
+
+		// Dialogs are always prefabs: a class derived from the game's AbstractDialog.
+		private static bool isDialog(Type type)
+		{
+			for (var t = type; t != null; t = t.BaseType)
+			{
+				if (t.Name == "AbstractDialog") return true;
+			}
+			return false;
 		}
 
 		// A child of owner, built without messages (its root is not awake yet); without owner, a blank prefab.

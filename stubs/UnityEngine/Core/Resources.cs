@@ -11,7 +11,7 @@ namespace UnityEngine
 		// Loaded assets by kind and path, so a path loads the same asset each time.
 		private static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
 
-		private static string root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+		internal static string root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
@@ -63,11 +63,23 @@ namespace UnityEngine
 			// A ScriptableObject asset file names its class on an "m_Script: Name" line, as a Unity .asset does; its fields are blank.
 			if (file != null && type.IsAssignableFrom(typeof(ScriptableObject)))
 			{
-				string script = File.ReadAllLines(file).Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("m_Script:", StringComparison.Ordinal));
-				var named = script == null ? null : BlankObjects.findType(script.Substring(9).Trim(), typeof(ScriptableObject), true);
+				string script = scripts(file).FirstOrDefault();
+				var named = script == null ? null : BlankObjects.findType(script, typeof(ScriptableObject), true);
 				if (named != null) return cached(keyPrefix + "Script|" + path, () => BlankObjects.asset(named, assetName(path), new List<Type>()));
 			}
+			// A prefab file names each of its components' classes on an "m_Script: Name" line; each is filled blank.
+			if (file != null && file.EndsWith(".prefab", StringComparison.Ordinal) && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+			{
+				var prefab = (GameObject)cached(keyPrefix + "Prefab|" + path, () => BlankObjects.prefab(assetName(path), scripts(file).Select(s => BlankObjects.findType(s, typeof(Component), true)).Where(t => t != null)));
+				return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+			}
 			return blank(keyPrefix, path, type);
+		}
+
+		// The class names on a file's "m_Script: Name" lines.
+		private static IEnumerable<string> scripts(string file)
+		{
+			return File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.StartsWith("m_Script:", StringComparison.Ordinal)).Select(l => l.Substring(9).Trim());
 		}
 
 		// A blank prefab for GameObject and component types (the component added on demand), else a blank asset; null for abstract types.
