@@ -135,6 +135,12 @@ public static class Program
 	private static bool tap(GameObject go, string methodName)
 	{
 		if (go == null) return false;
+		string refused = refusal(go);
+		if (refused != null)
+		{
+			Console.WriteLine("tap refused: " + refused);
+			return false;
+		}
 		foreach (var component in go.GetComponents<Component>())
 		{
 			var method = component.GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
@@ -151,6 +157,36 @@ public static class Program
 		}
 		Console.WriteLine("no component of " + go.name + " has a public method " + methodName + "()");
 		return false;
+	}
+
+	// A finger reaches only what takes input: an interactable Button, under CanvasGroups that are interactable and block raycasts.
+	private static string refusal(GameObject go)
+	{
+		foreach (var button in go.GetComponents<Button>())
+		{
+			if (!button.interactable || !button.enabled) return "the button of " + go.name + " is not interactable";
+		}
+		var groups = new List<CanvasGroup>(heldGroups(go));
+		for (var t = go.transform; !ReferenceEquals(t, null); t = t.parent) groups.AddRange(t.GetComponents<CanvasGroup>());
+		foreach (var group in groups)
+		{
+			if (group.enabled && (!group.interactable || !group.blocksRaycasts)) return group.name + " does not take input";
+		}
+		return null;
+	}
+
+	// The group the object's own components name `_canvasGroup`: the one its prefab put around it (a blank child here).
+	private static IEnumerable<CanvasGroup> heldGroups(GameObject go)
+	{
+		foreach (var component in go.GetComponents<Component>())
+		{
+			for (var type = component.GetType(); type != null && type != typeof(Component); type = type.BaseType)
+			{
+				var field = type.GetField("_canvasGroup", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				var group = field == null ? null : field.GetValue(component) as CanvasGroup;
+				if (group != null) yield return group;
+			}
+		}
 	}
 
 	private static bool type(GameObject go, string text)
