@@ -120,7 +120,7 @@ public class ItemDetailDialog : AbstractCommonSimpleDialog {
 			}
 		}
 
-		// Unlike the needed row, this makes one icon per entry in orbs, skipping Non entries.
+		// Unlike the needed row, this makes one icon per entry in orbs, skipping None entries.
 		foreach (var type in this._itemData.master.orbs) {
 			if (type == ElementType.None) {
 				continue;

@@ -1,6 +1,7 @@
 // Stands in for the Unity player: loads the first scene, runs frames, and takes typed commands for the touch screen and the display.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -166,6 +167,8 @@ public static class Program
 		{
 			if (!button.interactable || !button.enabled) return "the button of " + go.name + " is not interactable";
 		}
+		var cover = topBackground();
+		if (cover != null && !drawnAfter(go, cover)) return "the dialog over it takes the tap";
 		var groups = new List<CanvasGroup>(heldGroups(go));
 		for (var t = go.transform; !ReferenceEquals(t, null); t = t.parent) groups.AddRange(t.GetComponents<CanvasGroup>());
 		foreach (var group in groups)
@@ -173,6 +176,36 @@ public static class Program
 			if (group.enabled && (!group.interactable || !group.blocksRaycasts)) return group.name + " does not take input";
 		}
 		return null;
+	}
+
+	// The last active DialogBackground in drawing order: it covers all drawn before it.
+	private static GameObject topBackground()
+	{
+		GameObject top = null;
+		var pending = new Stack<GameObject>(Enumerable.Reverse(activeRoots()));
+		while (pending.Count > 0)
+		{
+			var go = pending.Pop();
+			if (go.GetComponents<DialogBackground>().Length > 0) top = go;
+			foreach (var child in Enumerable.Reverse(activeChildren(go))) pending.Push(child);
+		}
+		return top;
+	}
+
+	// Whether the object is in a sibling drawn after the cover (the dialog it backs).
+	private static bool drawnAfter(GameObject go, GameObject cover)
+	{
+		for (var t = go.transform; !ReferenceEquals(t, null); t = t.parent)
+		{
+			if (ReferenceEquals(t.parent, cover.transform.parent) && siblings(t).IndexOf(t) > siblings(t).IndexOf(cover.transform)) return true;
+		}
+		return false;
+	}
+
+	private static List<Transform> siblings(Transform t)
+	{
+		if (ReferenceEquals(t.parent, null)) return PlayerLoop.rootObjects.Select(go => go.transform).ToList();
+		return t.parent.Cast<Transform>().ToList();
 	}
 
 	// The group the object's own components name `_canvasGroup`: the one its prefab put around it (a blank child here).
@@ -192,7 +225,8 @@ public static class Program
 	private static bool type(GameObject go, string text)
 	{
 		if (go == null) return false;
-		var field = go.GetComponent<InputField>();
+		// GetComponents: a blank object would add the field it is asked for.
+		var field = go.GetComponents<InputField>().FirstOrDefault();
 		if (field == null)
 		{
 			Console.WriteLine(go.name + " has no InputField");

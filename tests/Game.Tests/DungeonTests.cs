@@ -167,7 +167,7 @@ public class DungeonTests : IDisposable
 	{
 		runUntil(() => isPlayersTurn(scene), "the player's turn");
 		// The story view slides away before the commands take input.
-		PlayerLoop.run(30);
+		GameHarness.run(30);
 	}
 
 	/// <summary>
@@ -191,7 +191,7 @@ public class DungeonTests : IDisposable
 		while (enemy.alive) {
 			useItem(scene, key);
 			runUntil(() => isPlayersTurn(scene) || !enemy.alive, "the player's turn or the kill");
-			PlayerLoop.run(30);
+			GameHarness.run(30);
 		}
 	}
 

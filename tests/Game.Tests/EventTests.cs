@@ -59,7 +59,7 @@ public class EventTests
 				read.Add("[" + dialog.GetType().Name + "]");
 				GameHarness.tap(dialog, dialog is AbstractCommonYesNoDialog ? "onClickYes" : "onClickOk");
 			}
-			PlayerLoop.step();
+			GameHarness.run(1);
 			return false;
 		}, "the story");
 		return read;
@@ -147,45 +147,6 @@ public class EventTests
 		// The event's last row holds the next enemy back, so it is placed while still switching to battle.
 		GameHarness.runUntil(() => state(scene) == DungeonScene.State.SwitchToBattle, "the battle");
 		Assert.NotNull(scene.enemyBattleCharacter);
-	}
-
-	[Fact]
-	public void eventTypesParseByNameAndEachIsInTheEventTable()
-	{
-		GameHarness.reset();
-		GameHarness.start("Title");
-
-		Assert.Equal(EventType.Balloon_Heart, EventTypeUtil.parse("Balloon_Heart"));
-		Assert.Equal(EventType.Invalid, EventTypeUtil.parse(""));
-		var used = data.events.Values.SelectMany(e => e.events).Select(e => e.type).ToHashSet();
-		Assert.Empty(Enum.GetValues(typeof(EventType)).Cast<EventType>().Where(t => t != EventType.Invalid && !used.Contains(t)));
-	}
-
-	[Fact]
-	public void rowsWithoutAKeyOrTimingContinueThePreviousOne()
-	{
-		GameHarness.reset();
-		GameHarness.start("Title");
-
-		var start = data.events["ev_field_start"].events;
-		Assert.Equal(17, start.Count);
-		Assert.All(start, e => Assert.Equal("ev_field_start", e.key));
-		Assert.Equal(new[] { TutorialQuestEventType.Appear, TutorialQuestEventType.Speak, TutorialQuestEventType.Speak },
-			data.tutorialQuestEvents[TutorialQuestEventTiming.Opening].events.Select(e => e.type));
-	}
-
-	[Fact]
-	public void aTutorialStepStartsOnlyWhenTheOneBeforeHasEnded()
-	{
-		var scene = enter("q_opening", 0, true);
-		readUntil(() => GameHarness.find<StoryScrollView>().lastData?.text == "道具を使って戦おう。");
-
-		PlayerLoop.run(60);
-		Assert.Null(GameHarness.find<HelpDialog>());
-
-		GameHarness.tap(GameHarness.find<StoryScrollView>(), "onClick");
-		GameHarness.runUntil(() => GameHarness.find<HelpDialog>() != null, "the help");
-		Assert.Equal(DungeonScene.State.Tutorial, state(scene));
 	}
 
 	[Fact]

@@ -43,7 +43,7 @@ public static class GameHarness
 	public static void runUntilScene(string sceneName)
 	{
 		runUntil(() => SceneManager.GetActiveScene().name == sceneName, "scene " + sceneName);
-		PlayerLoop.run(30);
+		run(30);
 	}
 
 	public static void runUntil(Func<bool> condition, string what)
@@ -51,9 +51,21 @@ public static class GameHarness
 		for (int i = 0; i < maxFrames; i++)
 		{
 			if (condition()) return;
-			PlayerLoop.step();
+			run(1);
 		}
 		throw new Xunit.Sdk.XunitException("timed out waiting for " + what + " (active scene: " + SceneManager.GetActiveScene().name + ")");
+	}
+
+	/// <summary>
+	/// Runs frames; fails the test if one threw (the engine prints the exception and carries on, as Unity does).
+	/// </summary>
+	public static void run(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			PlayerLoop.step();
+			if (PlayerLoop.exceptions.Count > 0) throw new Xunit.Sdk.XunitException("frame " + Time.frameCount + " threw: " + PlayerLoop.exceptions[0]);
+		}
 	}
 
 	/// <summary>
@@ -63,7 +75,7 @@ public static class GameHarness
 	public static void tap(Component component, string method, int frames = 60)
 	{
 		component.GetType().GetMethod(method, Type.EmptyTypes).Invoke(component, null);
-		PlayerLoop.run(frames);
+		run(frames);
 	}
 
 	public static T find<T>() where T : UnityEngine.Object

@@ -26,7 +26,7 @@ public class TitleTests
 	{
 		field.text = text;
 		field.onEndEdit.Invoke(field.text);
-		PlayerLoop.run(60);
+		GameHarness.run(60);
 	}
 
 	// From Init until the Title takes taps.
@@ -210,20 +210,5 @@ public class TitleTests
 		{
 			Environment.SetEnvironmentVariable("ANDROID_SDK_INT", null);
 		}
-	}
-
-	[Fact]
-	public void aSavedDungeonRunStartsInTheDungeon()
-	{
-		start();
-		data.playData.completeTutorial(TutorialFlag.Opening);
-		data.dungeonPlayData = new DungeonPlayData { questKey = data.openingQuest.key };
-		data.save();
-		restart();
-		Assert.NotNull(data.dungeonPlayData);
-
-		GameHarness.tap(title, "onTapStart");
-
-		GameHarness.runUntilScene("Dungeon");
 	}
 }

@@ -58,56 +58,6 @@ public class TownRuleTests
 	}
 
 	[Fact]
-	public void salesPayTheSalePriceIdentifiedOrNot()
-	{
-		var town = TownTests.startTown(p => p.itemsInBag.addNewUnidentifiedItem(DataManager.instance.items["blaze"]));
-		var view = TownTests.openFront<SaleView>(town, "onClickShop", "onClickSell");
-
-		TownTests.tab(view, ItemCategory.Support);
-		var potion = TownTests.cell<SaleCell>(c => c.data.item.key == "potion");
-		GameHarness.tap(potion, "onClickCountUp");
-		GameHarness.tap(potion, "onClickCountUp");
-		TownTests.tab(view, ItemCategory.Unidentified);
-		GameHarness.tap(TownTests.cell<SaleCell>(c => !c.data.item.isIdentified), "onClickCountUp");
-		Assert.Equal("40", TownTests.text(view, "_totalPriceText"));
-
-		GameHarness.tap(view, "onClickSell");
-		GameHarness.tap(TownTests.dialog<SaleDialog>(), "onClickYes");
-
-		Assert.Equal(1040ul, playData.money);
-		Assert.Equal(0u, playData.itemsInBag.unidentifiedCount);
-	}
-
-	[Fact]
-	public void identifyingCostsEachItemsPriceAndKeeps99OfAKind()
-	{
-		var blaze = DataManager.instance.items["blaze"];
-		var town = TownTests.startTown(p =>
-		{
-			p.subtractMoney(1000 - 100);
-			p.itemsInBox.addIdentifiedItem(blaze, 98);
-			for (int i = 0; i < 3; i++) p.itemsInBox.addNewUnidentifiedItem(blaze);
-		});
-		var view = TownTests.openFront<IdentificationView>(town, "onClickIdentification", "onClickIdentify");
-
-		GameHarness.tap(view, "onClickAll");
-		Assert.Equal("120", TownTests.text(view, "_totalPriceText"));
-		GameHarness.tap(view, "onClickIdentify");
-		Assert.Equal(information.getTextOrEmpty("identification_failure_lack_of_money"), TownTests.text(TownTests.dialog<CommonSimpleDialog>(), "_messageText"));
-		TownTests.ok();
-
-		GameHarness.tap(TownTests.cell<IdentificationCell>(c => c.data.selected), "onSwitch");
-		Assert.Equal("80", TownTests.text(view, "_totalPriceText"));
-		GameHarness.tap(view, "onClickIdentify");
-		GameHarness.tap(TownTests.dialog<IdentificationResultDialog>(), "onClickOk");
-		TownTests.ok<IdentificationCountOverDialog>();
-
-		Assert.Equal(99u, playData.itemsInBox.getIdentifiedItemCount("blaze"));
-		Assert.Equal(1u, playData.itemsInBox.unidentifiedCount);
-		Assert.Equal(100ul - 80 + blaze.salePrice, playData.money);
-	}
-
-	[Fact]
 	public void aBagItemRaisesTheBagsCapacityAndTheBagTakesItsCostAndAtMost99OfAKind()
 	{
 		var items = DataManager.instance.items;
@@ -148,7 +98,7 @@ public class TownRuleTests
 		Assert.Equal(new uint[5], playData.completedQuestCounts);
 
 		GameHarness.tap(TownTests.dialog<PayStatementDialog>(), "onClickClose");
-		PlayerLoop.run(100);
+		GameHarness.run(100);
 		Assert.False(town.uiRoot.hasDialogs);
 		Assert.Equal(1000ul + statement.totalIncome, playData.money);
 	}

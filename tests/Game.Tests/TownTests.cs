@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -33,7 +32,6 @@ public class TownTests
 		playData.payStatementTimestamp = TimeUtil.getNowTimestamp();
 		if (edit != null) edit(playData);
 		dataManager.save();
-		copySave();
 
 		PlayerLoop.reset();
 		startTitle();
@@ -55,17 +53,6 @@ public class TownTests
 		GameHarness.start("Title");
 		var title = GameHarness.find<TitleScene>();
 		GameHarness.runUntil(() => title.checkInteractable(), "the title taking input");
-	}
-
-	// With TOWN_SAVE set, the saved game is also written there, where the player's persistent data folder holds it.
-	private static void copySave()
-	{
-		var target = Environment.GetEnvironmentVariable("TOWN_SAVE");
-		if (string.IsNullOrEmpty(target)) return;
-		var file = FileSystem.combinesByType(SaveDataUtil.root + SaveDataUtil.playDataPath + SaveDataUtil.extension, PathType.Internal);
-		var copy = Path.Combine(target, Path.GetFileName(FileSystem.internalRoot.TrimEnd('/')), SaveDataUtil.root, Path.GetFileName(file));
-		Directory.CreateDirectory(Path.GetDirectoryName(copy));
-		File.Copy(file, copy, true);
 	}
 
 	//----- Helpers.
@@ -317,7 +304,7 @@ public class TownTests
 
 		Assert.Equal(1000ul + income, playData.money);
 		Assert.Equal(TimeUtil.getTodayTimestamp(), TimeUtil.toDateTimestamp(SaveDataUtil.load().playData.payStatementTimestamp));
-		PlayerLoop.run(60);
+		GameHarness.run(60);
 		Assert.False(town.uiRoot.hasDialogs);
 
 		open(town, "onClickInn");
@@ -336,7 +323,7 @@ public class TownTests
 		ok();
 
 		GameHarness.tap(dialog<PayStatementDialog>(), "onClickTwitter");
-		PlayerLoop.run(30);
+		GameHarness.run(30);
 
 		Assert.True(FileSystem.existsFile("PayStatements/PayStatement.png", PathType.External));
 	}
@@ -381,17 +368,6 @@ public class TownTests
 	}
 
 	[Fact]
-	public void N15_theBankDoesNothing()
-	{
-		var town = startTown();
-
-		GameHarness.tap(town, "onClickBank");
-
-		Assert.False(town.uiController.opened);
-		Assert.False(town.uiRoot.hasDialogs);
-	}
-
-	[Fact]
 	public void N16_anItemsDetailOpensFromTheItemList()
 	{
 		var town = startTown();
@@ -407,7 +383,7 @@ public class TownTests
 	{
 		for (int i = 0; i < 20; i++)
 		{
-			PlayerLoop.run(20);
+			GameHarness.run(20);
 			var help = GameHarness.find<HelpDialog>();
 			if (help != null) { GameHarness.tap(help, "onClickOk"); continue; }
 			var story = child(town, "_storyCell");

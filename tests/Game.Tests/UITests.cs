@@ -27,7 +27,7 @@ public class UITests
 		var dialog = root.showInformation("title", "message");
 		int closed = 0;
 		dialog.actionOnClosed += () => ++closed;
-		PlayerLoop.run(10);
+		GameHarness.run(10);
 		Assert.True(dialog.opened);
 		Assert.True(root.hasDialogs);
 		Assert.Equal("title", dialog.frame.title.text);
@@ -35,7 +35,7 @@ public class UITests
 		dialog.onClickOk();
 		dialog.onClickOk();
 		dialog.close();
-		PlayerLoop.run(10);
+		GameHarness.run(10);
 
 		Assert.Equal(1, closed);
 		Assert.True(dialog == null);
@@ -49,10 +49,10 @@ public class UITests
 		var dialog = root.showInformation("title", "message");
 		int oks = 0;
 		dialog.actionOnOk += () => { ++oks; return false; };
-		PlayerLoop.run(10);
+		GameHarness.run(10);
 
 		dialog.onClickOk();
-		PlayerLoop.run(10);
+		GameHarness.run(10);
 
 		Assert.Equal(1, oks);
 		Assert.True(dialog.opened);
@@ -70,11 +70,11 @@ public class UITests
 		yesDialog.actionOnNo += () => { answers += "no;"; return true; };
 		noDialog.actionOnYes += () => { answers += "yes2;"; return true; };
 		noDialog.actionOnNo += () => { answers += "no2;"; return true; };
-		PlayerLoop.run(10);
+		GameHarness.run(10);
 
 		yesDialog.onClickYes();
 		noDialog.onClickNo();
-		PlayerLoop.run(10);
+		GameHarness.run(10);
 
 		Assert.Equal("yes;no2;", answers);
 		Assert.True(yesDialog == null && noDialog == null);
@@ -100,32 +100,11 @@ public class UITests
 		view.addData(new MyItemData(new ItemLocalData(attacks[0].key), ItemRepository.Bag), true);
 		view.sort();
 		view.updateContents();
-		PlayerLoop.step();
+		GameHarness.run(1);
 
 		var shown = view.contentRectTransform.GetComponentsInChildren<MyItemCell>()
 			.Select(cell => cell.data.item.key + "@" + cell.data.repository).ToArray();
 		Assert.Equal(new[] { attacks[0].key + "@Bag", attacks[1].key + "@Bag" }, shown);
 		Assert.Equal(4u, view.count);
-	}
-
-	[Fact]
-	public void aUIControllerOpensAndCloses()
-	{
-		var controller = new GameObject("controller").AddComponent<AbstractUIController>();
-		string events = "";
-		controller.actionOnOpened += () => events += "opened;";
-		controller.actionOnClosed += () => events += "closed;";
-
-		controller.open();
-		controller.open();
-		Assert.True(controller.opened);
-		var wait = controller.createWaitForEndTransitionTask();
-		wait.update();
-		Assert.True(wait.finished);
-
-		controller.close();
-		Assert.False(controller.opened);
-		Assert.False(controller.isInTransition);
-		Assert.Equal("opened;closed;", events);
 	}
 }

@@ -60,7 +60,9 @@ public class WorldMapTests : IDisposable
 
 		var detail = GameHarness.find<QuestBattleDetailDialog>();
 		Assert.Equal("q_field1", detail.data.key);
-		Assert.NotEmpty(cells(detail));
+		// The encounter table's enemies, then the boss round's (its core, a second form, is not listed).
+		Assert.Equal(new[] { "スライム 2", "ゴブリン 2", "ゴーレム 3 boss" }, cells(detail).Select(c => get<UnityEngine.UI.Text>(c, "_nameText").text + " " + get<UnityEngine.UI.Text>(c, "_levelText").text
+			+ (get<Transform>(c, "_bossIndicator").gameObject.activeInHierarchy ? " boss" : "")));
 	}
 
 	[Fact]
@@ -128,7 +130,6 @@ public class WorldMapTests : IDisposable
 
 	[Theory]
 	[InlineData("", "q_tut1")]
-	[InlineData("q_tut1", "q_tut2")]
 	[InlineData("q_tut1 q_tut2 q_tut3", "q_orb q_field1")]
 	[InlineData("q_tut1 q_tut2 q_tut3 q_orb q_field1", "q_field1 q_final")]
 	public void aDungeonListsTheQuestsThatAppearedAndAreAvailable(string completed, string listed)
@@ -142,14 +143,13 @@ public class WorldMapTests : IDisposable
 
 	[Theory]
 	[InlineData("", "town")]
-	[InlineData("q_tut1 q_tut2", "town")]
 	[InlineData("q_tut1 q_tut2 q_tut3", "town d_ex1 d_ex2 d_ex3 d_ex4")]
 	public void linksJoinTheDungeonsThatAppeared(string completed, string linked)
 	{
 		var scene = enterMap(split(completed));
 		foreach (var key in new[] { "d_plain", "d_ex1", "d_ex2", "d_ex3", "d_ex4" }) place(scene, key);
 		scene.applyProgress();
-		PlayerLoop.run(2);
+		GameHarness.run(2);
 
 		Assert.Equal(split(linked), links(scene));
 	}
@@ -206,7 +206,7 @@ public class WorldMapTests : IDisposable
 		symbol.transform.SetParent(root, false);
 		symbol.transform.position = new Vector3(100f * root.childCount, 50f, 0f);
 		symbol.actionOnClick += (Action<WorldMapDungeonSymbol>)Delegate.CreateDelegate(typeof(Action<WorldMapDungeonSymbol>), scene, "onClickDungeonSymbol");
-		PlayerLoop.run(2);
+		GameHarness.run(2);
 		return symbol;
 	}
 

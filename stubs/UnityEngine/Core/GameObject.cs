@@ -32,7 +32,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy { get { return !_isAsset && activeChain; } }
 
 		// Active here and in every parent, whether in the scene or in a prefab.

@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.startCoroutine(this, routine); }
 
-		public void StopCoroutine(Coroutine routine) { PlayerLoop.stopCoroutine(routine); }
-
 		public void StopAllCoroutines() { PlayerLoop.stopCoroutines(this); }
 	}
 }

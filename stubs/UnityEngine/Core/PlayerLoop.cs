@@ -314,13 +314,6 @@ namespace UnityEngine
 			return coroutine;
 		}
 
-		internal static void stopCoroutine(Coroutine coroutine)
-		{
-			if (coroutine == null) return;
-			coroutine._stopped = true;
-			_coroutines.Remove(coroutine);
-		}
-
 		internal static void stopCoroutines(MonoBehaviour owner)
 		{
 			_coroutines.RemoveAll(c =>

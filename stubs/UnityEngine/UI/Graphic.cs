@@ -8,10 +8,8 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] protected Material m_Material;
 		[SerializeField] private Color m_Color = Color.white;
-		[SerializeField] private bool m_RaycastTarget = true;
 
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
 		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 
