@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -28,6 +30,51 @@ public class DataTests
 	static ItemData items(string key, uint count)
 	{
 		return new ItemData(ItemFactory.getMasterData(key), count, true);
+	}
+
+	// Every localized text of the master tables, in load order, with its table's name.
+	static List<(string table, string text)> localizedTexts(DataManager data)
+	{
+		var texts = new List<(string, string)>();
+		void add(string table, params string[] values) { texts.AddRange(values.Select(value => (table, value))); }
+		add("PlayerSpec", data.playerSpec.defaultName);
+		add("PlayerGrade", data.playerGrade.getName(1));
+		foreach (var item in data.items.Values) add("Item", item.name, item.summary, item.description);
+		foreach (var enemy in data.enemies.Values) add("Enemy", enemy.name);
+		foreach (var action in data.enemyActions.Values) add("EnemyAction", action.name);
+		foreach (var dungeon in data.dungeons.Values) add("Dungeon", dungeon.name);
+		foreach (var extra in data.extraDungeonInfos.Values) add("ExtraDungeon", extra.title, extra.description, extra.difficulty);
+		foreach (var quest in data.quests.Values) add("Quest", quest.name);
+		foreach (var e in data.events.Values.SelectMany(group => group.events)) add("QuestEvent", e.title, e.text);
+		foreach (var e in data.townEvents.SelectMany(group => group.master.Values)) add("TownEvent", e.text);
+		foreach (var character in data.eventCharacters.Values) add("EventCharacter", character.name, character.alias);
+		foreach (var e in data.tutorialQuestEvents.Values.SelectMany(group => group.events)) add("TutorialQuestEvent", e.title, e.text);
+		foreach (var e in data.tutorialTownEvents.Values.SelectMany(group => group.events)) add("TutorialTownEvent", e.title, e.text);
+		foreach (var help in data.helps) add("Help", help.title, help.text);
+		foreach (var s in data.staffs.SelectMany(page => page.staffs)) add("Staff", s.title, s.parts, s.company, s.post, s.group, s.names);
+		return texts;
+	}
+
+	[Fact]
+	public void everyTextShownInJapaneseIsThereInTraditionalChinese()
+	{
+		// The placeholder for a missing text: "-", or "" in the staff roll.
+		static bool missing(string text) => text == "-" || text == "";
+		var japanese = localizedTexts(newGame());
+		try
+		{
+			// What the language choice does: set the language, then load the data again.
+			I18N.applicationLanguage = SystemLanguage.ChineseTraditional;
+			var chinese = localizedTexts(newGame());
+
+			Assert.Equal(japanese.Count, chinese.Count);
+			Assert.NotEqual(japanese, chinese);
+			Assert.Empty(japanese.Where((ja, i) => !missing(ja.text) && missing(chinese[i].text)));
+		}
+		finally
+		{
+			I18N.applicationLanguage = SystemLanguage.Japanese;
+		}
 	}
 
 	[Fact]
