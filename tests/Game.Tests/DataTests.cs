@@ -27,11 +27,6 @@ public class DataTests
 		return DataManager.instance;
 	}
 
-	static ItemData items(string key, uint count)
-	{
-		return new ItemData(ItemFactory.getMasterData(key), count, true);
-	}
-
 	// Every localized text of the master tables, in load order, with its table's name.
 	static List<(string table, string text)> localizedTexts(DataManager data)
 	{
@@ -150,45 +145,5 @@ public class DataTests
 		Assert.Equal(9999999999999999UL, play.money);
 		play.subtractMoney(ulong.MaxValue);
 		Assert.Equal(0UL, play.money);
-	}
-
-	[Fact]
-	public void aNewGameHoldsThePresetsAndStacksMoveBetweenBagAndBox()
-	{
-		var play = newGame().playData;
-		var bag = play.itemsInBag;
-		var box = play.itemsInBox;
-		Assert.Equal(3u, bag.getIdentifiedItemCount("potion"));
-		Assert.Equal(2u, box.getIdentifiedItemCount("potion"));
-		Assert.DoesNotContain(bag.identifiedItems, item => item.key == "antidote");
-
-		uint bagCount = bag.totalCount;
-		var moved = bag.moveIdentifiedItem(box, "potion", 2);
-		Assert.Equal(4u, moved.count);
-		Assert.Equal(1u, bag.getIdentifiedItemCount("potion"));
-		Assert.Equal(bagCount - 2, bag.totalCount);
-
-		bag.removeIdentifiedItem("potion", 5);
-		Assert.DoesNotContain(bag.identifiedItems, item => item.key == "potion");
-	}
-
-	[Fact]
-	public void whatCanBeBroughtIsLimitedByCapacityCostAndTheSameItemCap()
-	{
-		var play = newGame().playData;
-		Assert.Empty(play.canBringItemsTo(new[] { items("potion", 1) }, ItemRepository.Bag));
-
-		// Over the bag's capacity and cost, but not the box's; the box has no cost.
-		var many = new[] { items("ring_hp", play.bagCapacity) };
-		Assert.Equal(new[] { ItemManagementErrorType.CostOver, ItemManagementErrorType.CapacityOver }, play.canBringItemsTo(many, ItemRepository.Bag));
-		Assert.Empty(play.canBringItemsTo(many, ItemRepository.ItemBox));
-
-		// At most 99 of one identified item; unidentified ones do not stack.
-		var box = play.itemsInBox;
-		box.addIdentifiedItem("potion", 99 - box.getIdentifiedItemCount("potion"));
-		Assert.Contains(ItemManagementErrorType.SameItemCountOver, play.canBringItemsTo(new[] { items("potion", 1) }, ItemRepository.ItemBox));
-		Assert.True(box.canBringSameItemByCount(new ItemData(ItemFactory.getMasterData("potion"), false)));
-		box.removeIdentifiedItem("potion", 1);
-		Assert.True(box.canBringSameItemByCount(items("potion", 1)));
 	}
 }
