@@ -197,7 +197,9 @@ public static class Program
 	{
 		for (var t = go.transform; !ReferenceEquals(t, null); t = t.parent)
 		{
-			if (ReferenceEquals(t.parent, cover.transform.parent) && siblings(t).IndexOf(t) > siblings(t).IndexOf(cover.transform)) return true;
+			if (!ReferenceEquals(t.parent, cover.transform.parent)) continue;
+			var order = siblings(t);
+			return order.IndexOf(t) > order.IndexOf(cover.transform);
 		}
 		return false;
 	}

@@ -36,12 +36,6 @@ public class EventTests
 		return GameHarness.find<DungeonScene>();
 	}
 
-	private static DungeonScene.State state(DungeonScene scene)
-	{
-		var fsm = typeof(DungeonScene).GetField("_fsm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scene);
-		return (DungeonScene.State)(int)fsm.GetType().GetProperty("currentKey").GetValue(fsm);
-	}
-
 	// Plays as the player reads: taps each new story line and answers the top dialog until done; returns what was read.
 	private static List<string> readUntil(Func<bool> done)
 	{
@@ -79,12 +73,12 @@ public class EventTests
 	public void aStoryEventPlaysBeforeTheRoundThenTheBattleStarts()
 	{
 		var scene = enter("q_field1");
-		Assert.Equal(DungeonScene.State.Event, state(scene));
+		Assert.Equal(DungeonScene.State.Event, DungeonTests.state(scene));
 
-		var read = readUntil(() => state(scene) != DungeonScene.State.Event);
+		var read = readUntil(() => DungeonTests.state(scene) != DungeonScene.State.Event);
 
 		Assert.Equal(new[] { "ここが平原よ。", "敵はどこ？", "[CommonSimpleDialog]" }, read);
-		GameHarness.runUntil(() => state(scene) == DungeonScene.State.Start, "the battle");
+		GameHarness.runUntil(() => DungeonTests.state(scene) == DungeonScene.State.Start, "the battle");
 	}
 
 	[Fact]
@@ -92,7 +86,7 @@ public class EventTests
 	{
 		var scene = enter("q_opening", 0, true);
 
-		var read = readUntil(() => state(scene) == DungeonScene.State.PlayerAction);
+		var read = readUntil(() => DungeonTests.state(scene) == DungeonScene.State.PlayerAction);
 
 		Assert.Equal(new[] { "起きて！敵が来るよ。", "よし、行こう。", "道具を使って戦おう。", "[HelpDialog]" }, read);
 		var buttons = (DungeonScene.Buttons)typeof(DungeonScene).GetField("_buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scene);
@@ -145,7 +139,7 @@ public class EventTests
 		GameHarness.tap(scene, "onClickSkipEvent");
 
 		// The event's last row holds the next enemy back, so it is placed while still switching to battle.
-		GameHarness.runUntil(() => state(scene) == DungeonScene.State.SwitchToBattle, "the battle");
+		GameHarness.runUntil(() => DungeonTests.state(scene) == DungeonScene.State.SwitchToBattle, "the battle");
 		Assert.NotNull(scene.enemyBattleCharacter);
 	}
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -11,6 +10,8 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
 		private static bool _loadedAll;
+		// The shipped prefab files' paths under Resources by name, read once.
+		private static Dictionary<string, string> _prefabFiles;
 
 		// While a scene is filled, its name: a field of type [Abstract]Y holds the scene's own subclass <name>Y if there is one
 		// (the Town's UI controller is a TownUIController), as the scene's content did.
@@ -26,9 +27,7 @@ namespace UnityEngine
 			var type = findType(sceneName + "Scene", typeof(MonoBehaviour), true);
 			if (type != null)
 			{
-				int first = go._components.Count;
-				go.addSilently(type);
-				for (int i = first; i < go._components.Count; i++) fill(go._components[i], go, new List<Type> { go._components[i].GetType() });
+				addFilled(go, type);
 			}
 			else
 			{
@@ -120,9 +119,19 @@ namespace UnityEngine
 		// A prefab kept out of the scene for a prefab field: the prefab file named after the type where one ships, else a blank prefab holding it.
 		private static Component prefab(Type type)
 		{
-			string file = !Directory.Exists(Resources.root) ? null
-				: Directory.EnumerateFiles(Resources.root, type.Name + ".prefab", SearchOption.AllDirectories).FirstOrDefault();
-			if (file != null) return (Component)Resources.load("", Path.GetRelativePath(Resources.root, file).Replace(Path.DirectorySeparatorChar, '/'), type);
+			if (_prefabFiles == null)
+			{
+				_prefabFiles = new Dictionary<string, string>();
+				if (Directory.Exists(Resources.root))
+				{
+					foreach (var file in Directory.EnumerateFiles(Resources.root, "*.prefab", SearchOption.AllDirectories))
+					{
+						_prefabFiles[Path.GetFileNameWithoutExtension(file)] = Path.GetRelativePath(Resources.root, file).Replace(Path.DirectorySeparatorChar, '/');
+					}
+				}
+			}
+			string path;
+			if (_prefabFiles.TryGetValue(type.Name, out path)) return (Component)Resources.load("", path, type);
 			return prefab(type.Name, new[] { type }).find(type);
 		}
 
@@ -130,13 +139,17 @@ namespace UnityEngine
 		internal static GameObject prefab(string name, IEnumerable<Type> types)
 		{
 			var go = new GameObject(name, true);
-			foreach (var type in types)
-			{
-				int first = go._components.Count;
-				go.addSilently(type);
-				for (int i = first; i < go._components.Count; i++) fill(go._components[i], go, new List<Type> { go._components[i].GetType() });
-			}
+			foreach (var type in types) addFilled(go, type);
 			return go;
+		}
+
+		// Adds the component, and the ones it requires, each filled blank, without messages.
+		internal static Component addFilled(GameObject go, Type type)
+		{
+			int first = go._components.Count;
+			var component = go.addSilently(type);
+			for (int i = first; i < go._components.Count; i++) fill(go._components[i], go, new List<Type> { go._components[i].GetType() });
+			return component;
 		}
 
 		// Dialogs are always prefabs: a class derived from the game's AbstractDialog.

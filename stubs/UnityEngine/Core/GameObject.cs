@@ -104,8 +104,7 @@ namespace UnityEngine
 			if (found == null && (_isAsset || _blank) && !type.IsAbstract && typeof(Component).IsAssignableFrom(type))
 			{
 				int first = _components.Count;
-				found = addSilently(type);
-				for (int i = first; i < _components.Count; i++) BlankObjects.fill(_components[i], this, new List<Type> { _components[i].GetType() });
+				found = BlankObjects.addFilled(this, type);
 				if (activeInHierarchy)
 				{
 					for (int i = first; i < _components.Count; i++) PlayerLoop.wake(_components[i]);
