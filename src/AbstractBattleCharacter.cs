@@ -322,7 +322,7 @@ public abstract class AbstractBattleCharacter : Character {
 		DamageResult result = this.modifyDamage( power, element, critical );
 		tasks.add( this.createEffectTask( effect, result ) );
 		tasks.add(()=>{
-			if( 0 <= result.damage ) {
+			if( 0 < result.damage ) {
 				// The number shown is what was really taken, which may be less because of
 				// invincibility or patience.
 				result.damage = this.onDamage( result.damage );

@@ -38,15 +38,21 @@ public abstract class AbstractMasterData<Indexes> : IMasterData where Indexes : 
 
 	protected static bool tryGetLocalizedText(string[] values, int defaultIndex, int localizedIndex, ref string value, string undefinedText = "-") {
 		var temp = string.Empty;
-		// Only the localized column is read, so defaultIndex is not used as a fallback here.
+		// The localized column is read first, then the default language's column.
 		if (tryGetValue(values, localizedIndex, ref temp, (text, defaultValue) => text)) {
 			if (null != temp && 0 < temp.Length) {
 				value = temp;
 				return true;
 			}
 		}
+		if (tryGetValue(values, defaultIndex, ref temp, (text, defaultValue) => text)) {
+			if (null != temp && 0 < temp.Length) {
+				value = temp;
+				return true;
+			}
+		}
 		
-		// Missing or empty localized text yields the placeholder and false.
+		// Missing or empty text in both columns yields the placeholder and false.
 		value = undefinedText;
 		return false;
 	}

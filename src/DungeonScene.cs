@@ -3829,12 +3829,13 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 				owner._stateAfterTutorial = State.None;
 				return;
 			}
-			// A tutorial queued during the event is shown before battle restarts; the next update
-			// then follows the _stateAfterTutorial branch above and goes to Start.
+			// A tutorial queued during the event is shown before battle restarts; the Tutorial state
+			// then goes on to Start.
 			if(owner._currentTutorial != null) {
 				owner._content.push(owner._storyView.rectTransform, true);
 				owner.setInteractable(true, true);
 				owner._stateAfterTutorial = State.Start;
+				next(State.Tutorial);
 				return;
 			}
 		

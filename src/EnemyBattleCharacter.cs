@@ -84,7 +84,8 @@ public class EnemyBattleCharacter : AbstractBattleCharacter<EnemyBattleCharacter
 			while (action != null)
 			{
 				var variableActionKey = action.variableAction;
-				action = this.addAction(variableActionKey);
+				// A chain that loops back to a registered action ends there.
+				action = (string.IsNullOrEmpty(variableActionKey) || getAction(variableActionKey) != null) ? null : this.addAction(variableActionKey);
 			}
 		}
 		// The fallback in getNextAction reads the first pattern, so at least one must exist.

@@ -182,7 +182,7 @@ public class GameSceneManager : SingletonGameObject<GameSceneManager>
 
                     PathType type = PathType.External;
 
-                    FileSystem.deleteFile(path, type);
+                    FileSystem.deleteFile("Screenshots/" + path, type);
                     FileSystem.createDirectory("Screenshots/", type);
                     FileSystem.writeBytes("Screenshots/" + path, bytes, type);
 
@@ -192,6 +192,11 @@ public class GameSceneManager : SingletonGameObject<GameSceneManager>
                 if(callback != null)
                 {
                     callback(texture);
+                }
+                else
+                {
+                    // Nobody takes the texture, so it is released here.
+                    Destroy(texture);
                 }
             }
         ));

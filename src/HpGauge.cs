@@ -52,17 +52,18 @@ public class HpGauge : Gauge
 	{
 		base.onChangedValue();
 
-		// Picks the last entry whose ratio is at or above the new value. Example: ratios 0.25,
-		// 0.5, 1.0 and value 0.4 give the 0.25 entry, since 0.4 is above 0.25 and below 0.5.
+		// Picks the first entry whose ratio is at or above the new value. Example: ratios 0.25,
+		// 0.5, 1.0 and value 0.4 give the 0.5 entry, since 0.4 is above 0.25 and below 0.5.
 		ChangedSpriteData used = null;
 		foreach (var data in _data)
 		{
 			if (value > data.ratio)
 			{
-				break;
+				continue;
 			}
 
 			used = data;
+			break;
 		}
 
 		// If the value is above every ratio, the sprite is left as it was.

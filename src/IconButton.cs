@@ -125,15 +125,15 @@ public class IconButton :
 		get { return _selectable; }
 		set
 		{
-			// Turning selection off deselects the icon and fires the unselect callback; turning it
-			// on leaves the selection as it is.
-			_selectable = value;
+			// Turning selection off deselects the icon and fires the unselect callback before the
+			// flag blocks selection; turning it on leaves the selection as it is.
 			// 選択中に選択不可にしたら無効化.
 			if (!value)
 			{
 				// 呼び出しも行う.
 				select(false, true);
 			}
+			_selectable = value;
 		}
 	}
 
@@ -408,7 +408,7 @@ public class IconButton :
 				}
 			}
 			// 長押し判定クリア済みで繰り返し処理可能.
-			else if (_pressedTime >= _repeatInterval)
+			else if (_repeatable && _pressedTime >= _repeatInterval)
 			{
 				onHold();
 

@@ -510,9 +510,8 @@ public class IdentificationView : AbstractFacilityView
                 countOverItems[key] = beAdded;
             }
 
-            // Adds salePrice once per overflowing key rather than multiplying by the surplus
-            // count. Example: an overflow of 3 with salePrice 10 adds 10.
-            countOverPrice += beAdded.master.salePrice;
+            // Each surplus item sells at salePrice. Example: an overflow of 3 with salePrice 10 adds 30.
+            countOverPrice += beAdded.master.salePrice * beAdded.count;
         }
 
         // ボックスの方にアイテムを追加。
@@ -537,7 +536,7 @@ public class IdentificationView : AbstractFacilityView
                 countOverItems[key] = beAdded;
             }
 
-            countOverPrice += beAdded.master.salePrice;
+            countOverPrice += beAdded.master.salePrice * beAdded.count;
         }
 
         // The appraisal fee is charged, then the overflow sale proceeds are credited.

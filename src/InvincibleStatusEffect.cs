@@ -43,9 +43,7 @@ public class InvincibleStatusEffect : AbstractStatusEffect
     {
         return new Task(() =>
         {
-            // HP is set to exactly 1 when the effect starts, whatever it was before. Nothing
-            // restores it on end.
-            battleCharacter.hp = 1;
+            // Starting changes no stat: onDamage takes no damage while the effect lasts.
         });
     }
 }

@@ -78,7 +78,7 @@ public class LoopingBackground : MonoBehaviour {
 				// The first copy drops its LoopingBackground so it doesn't make copies of its own;
 				// later copies are cloned from it and so have none either.
 				foreach( LoopingBackground source in parent.GetComponents<LoopingBackground>() ) {
-					Destroy( source );
+					DestroyImmediate( source );
 				}
 			} else {
 				string name = parent.name;

@@ -274,6 +274,7 @@ public class PayStatementDialog : AbstractDialog {
 
     { // ファイル作成
       byte[] bytes = screenshot.EncodeToPNG();
+      Destroy(screenshot);
 
       // The old file is deleted first, so the existsFile check afterwards proves that this write
       // succeeded.
@@ -286,8 +287,9 @@ public class PayStatementDialog : AbstractDialog {
     if (FileSystem.existsFile(_screenshotPath, pathType)) {
       _isSavedScreenshot = true;
     } else {
-      // On a failed save _target stays set, but postSNS and checkSavedScreenshot both return early
-      // until the path is set again.
+      // On a failed save the share status is reset, so the buttons take the next share, which
+      // sets the path again.
+      resetShareStatus();
       _screenshotPath = null;
 
       string title = locale.information.getTextOrEmpty("sns_error_title");

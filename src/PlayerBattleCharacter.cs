@@ -85,6 +85,7 @@ public class PlayerBattleCharacter : AbstractBattleCharacter<PlayerBattleCharact
 			effect.cancel(this);
 			_accessoryEffects.Remove(effect.type);
 			refresh();
+			return true;
 		}
 		return false;
 	}

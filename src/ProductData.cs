@@ -40,7 +40,7 @@ public class ProductData
 	/** アイテムマスターデータ. */
 	public ItemMasterData item { get { return this._master.item; } }
 
-	/** 売切れているかどうか. */
+	/** 販売中かどうか. */
 	public bool sold
 	{
 		get

@@ -83,9 +83,9 @@ public class QuestBattleDetailCell : AbstractDataCell<QuestBattleDetailCell.Data
 
     { // 属性
       OrbIcon element;
-      // Each setup call with a non-None element adds one more icon and does not clear earlier
-      // ones. Only a None element clears the root.
+      // The root is cleared on every setup, so a reused cell shows only this enemy's element.
       if (enemyBattleData.element != ElementType.None) {
+        _elementRoot.destroyChildren();
         element = UnityEngine.Object.Instantiate(_orbIconPrefab);
         element.transform.SetParent(_elementRoot, false);
         element.type = enemyBattleData.element;
@@ -134,10 +134,10 @@ public class QuestBattleDetailCell : AbstractDataCell<QuestBattleDetailCell.Data
         }
         ItemMasterData item = dropItem.item;
         _itemTexts[i].text = item.nameWithLevel;
+        _itemTexts[i].enabled = true;
         ++i;
       }
-      // Unused slots are cleared and disabled. Used slots are never re-enabled, so a reused cell
-      // can keep hiding them.
+      // Unused slots are cleared and disabled; used slots are enabled again above.
       for (; i < _itemTexts.Length; ++i) {
         _itemTexts[i].text = string.Empty;
         _itemTexts[i].enabled = false;

@@ -107,8 +107,9 @@ public class QuestRoundData
 		{
 			this._finalMaster = data;
 			// Links the forms into a chain starting at _enemy; each combine adds one form to the
-			// end.
-			this._finalForm.nextForm = enemyData;
+			// end, or starts the chain when the first form's enemy was not found.
+			if(this._finalForm == null) { this._enemy = enemyData; }
+			else { this._finalForm.nextForm = enemyData; }
 			this._finalForm = enemyData;
 		}
 	}

@@ -71,14 +71,15 @@ public class ResourceLoader : MonoBehaviour
             Type type = typeof(T);
             // Bundles store components as prefabs, so GameObject is loaded and T is fetched from
             // it; a missing component yields null.
-            bool isPrefabType = (type == typeof(GameObject) || type.IsSubclassOf(typeof(MonoBehaviour)));
+            bool isPrefabType = (type == typeof(GameObject) || type.IsSubclassOf(typeof(Component)));
            
             AssetBundleLoadAssetOperation request
                 = AssetBundleManager.LoadAssetAsync(group, path, isPrefabType ? typeof(GameObject) : typeof(T));
 
-            // A null operation ends without calling the callback, and the caller gets no result.
+            // A null operation hands the callback no resource, so the caller still gets its result.
             if (request == null)
             {
+                callback(null);
                 yield break;
             }
 

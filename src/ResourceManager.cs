@@ -258,8 +258,12 @@ public class ResourceManager : SingletonGameObject<ResourceManager>
         var resource = pop<Object>(path);
         if (resource == null) { return false; }
 
-        // The entry is already out of the cache, so a later load reloads it.
-        Resources.UnloadAsset(resource);
+        // The entry is already out of the cache, so a later load reloads it. Prefabs and components
+        // can't be unloaded one by one; UnloadUnusedAssets frees them once nothing uses them.
+        if (!(resource is GameObject) && !(resource is Component))
+        {
+            Resources.UnloadAsset(resource);
+        }
 
         return true;
     }
@@ -297,8 +301,8 @@ public class ResourceManager : SingletonGameObject<ResourceManager>
         Object resource = null;
         if (_cachedResources.TryGetValue(path, out resource))
         {
-            // The cast throws if the entry was cached under a different type.
-            return (T)resource;
+            // An entry cached under a different type gives null, so the caller loads it as T.
+            return resource as T;
         }
 
         return null;

@@ -229,6 +229,8 @@ public class SoundPlayer : MonoBehaviour
 
         if (selectedSourceIndex >= 0) {
             var source = _seSources[selectedSourceIndex];
+            // The clip is kept on the source so the duplicate check above can match it.
+            source.clip = clip;
             source.PlayOneShot(clip, volume);
 
             _seLastPlayTimes[selectedSourceIndex] = Time.time;

@@ -145,12 +145,8 @@ public class FSM<Owner, State, OwnerBase> : IEnumerable, IEnumerable<KeyValuePai
 		{
 			// 状態を変更している
 			int key = _currentState.nextKey.Value;
-			// Requesting the current key leaves the request pending, so this state is not updated
-			// again until initialize runs.
-			if (_currentKey != key)
-			{
-				changeState(key);
-			}
+			// Requesting the current key restarts the state: it exits and enters again.
+			changeState(key, false);
 		}
 
 		// ステートの更新

@@ -123,7 +123,9 @@ public class StatusEffectContainer : IEnumerable<AbstractStatusEffect>, ISeriali
 	 * 削除
 	 */
 	public bool Remove(AbstractStatusEffect value) {
-		var result1 = _statusEffects.Remove(value.type);
+		AbstractStatusEffect current = null;
+		// Only the stored instance is removed, so the history never keeps an entry the dictionary lost.
+		var result1 = _statusEffects.TryGetValue(value.type, out current) && current == value && _statusEffects.Remove(value.type);
 		// True only if both collections held the effect.
 		return (result1 && _history.Remove(value.data));
 	}

@@ -7,11 +7,10 @@ public static class StatusEffectTypeExtension {
 	private static Dictionary<StatusEffectType, StatusEffectCategory> _categoryTable;
 	
 	static StatusEffectTypeExtension() {
-		// HpRatioUp is not in this table, so its category comes back as Invalid even though the
-		// factory builds it.
 		_categoryTable = new Dictionary<StatusEffectType, StatusEffectCategory>() {
 			{ StatusEffectType.Heal, StatusEffectCategory.Buff },
 			{ StatusEffectType.HpUp, StatusEffectCategory.Buff },
+			{ StatusEffectType.HpRatioUp, StatusEffectCategory.Buff },
 			{ StatusEffectType.Patience, StatusEffectCategory.Buff },
 			{ StatusEffectType.Invincible, StatusEffectCategory.Buff },
 			{ StatusEffectType.LuckUp, StatusEffectCategory.Buff },

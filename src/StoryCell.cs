@@ -78,12 +78,12 @@ public class StoryCell : AbstractDataCell<StoryCell.Data> {
     if (data.read) {
       _background.sprite = _readBackground;
       _indicator.gameObject.SetActive(false);
-      // Once read, the cell stops taking taps; nothing here turns raycasts back on for unread
-      // data.
+      // Once read, the cell stops taking taps; unread data turns them back on.
       canvasGroup.blocksRaycasts = false;
     } else {
       _background.sprite = _unreadBackground;
       _indicator.gameObject.SetActive(true);
+      canvasGroup.blocksRaycasts = true;
     }
   }
 

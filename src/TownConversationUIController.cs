@@ -194,9 +194,9 @@ public class TownConversationUIController : AbstractUIController {
             _balloon.ResetTrigger(Trigger_toEnter);
             
             tasks.add(() => {
-                // Close counts as finished only once layer 0 of the balloon reaches the end of its
-                // current state, with normalized time of 1 or more.
-                if (_balloon.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
+                // Close counts as finished only once the exit trigger is taken and layer 0 of the
+                // balloon reaches the end of its state, with normalized time of 1 or more.
+                if (!_balloon.GetBool(Trigger_toExit) && !_balloon.IsInTransition(0) && _balloon.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
                     return TaskResult.Finished;
                 }
                 return TaskResult.Continue;

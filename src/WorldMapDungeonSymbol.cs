@@ -140,7 +140,7 @@ public class WorldMapDungeonSymbol : AbstractWorldMapSymbol {
 
         // A dungeon with no product key is free and always counts as purchased; otherwise it
         // counts as purchased only if that key is owned.
-        string productKey = _data.type.getProductKey();
+        string productKey = (_data != null) ? _data.type.getProductKey() : null;
         if (productKey != null) {
             StringHashSet productKeys = SingletonGameObject<DataManager>.instance.playData.productKeys;
             _avaiable = productKeys.Contains(productKey);

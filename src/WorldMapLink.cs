@@ -32,9 +32,9 @@ public class WorldMapLink : MonoBehaviour {
         // リンクの角度を変える.
         Vector3 rotation = rect.eulerAngles;
         float radian = 0.0f;
-        // When the two points line up vertically, the angle is left at zero, which keeps the
-        // link's default vertical direction.
-        if (Mathf.Abs(distance.x) > Mathf.Epsilon) {
+        // When the target is straight above, the angle is left at zero, which keeps the link's
+        // default upward direction.
+        if (Mathf.Abs(distance.x) > Mathf.Epsilon || distance.y < 0.0f) {
             radian = Mathf.Atan2(distance.y, distance.x);
             // Atan2 measures the angle from the x axis, and the image points up at rest, so 90
             // degrees is removed; a target straight to the right gives 0 − 90 = −90.

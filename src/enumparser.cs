@@ -16,7 +16,7 @@ using UnityEngine;
 public class EnumParser<T> where T : struct, IConvertible
 {
     /// <summary>
-    /// Keyed by each member's name as ToString gives it; names are case-sensitive.
+    /// Keyed by each member's name; names are case-sensitive.
     /// </summary>
     Dictionary<string, T> _types = new Dictionary<string, T>();
 
@@ -26,11 +26,10 @@ public class EnumParser<T> where T : struct, IConvertible
     public EnumParser()
     {
         // Valueのようなメソッドにより、enumに定義されている値をすべて取得する
-        foreach (T val in Enum.GetValues(typeof(T)))
+        foreach (string name in Enum.GetNames(typeof(T)))
         {
-            // Members that share a value produce one name for it, so a later member name can
-            // replace an earlier key.
-            _types[val.ToString()] = val;
+            // Members that share a value are each keyed by their own name.
+            _types[name] = (T)Enum.Parse(typeof(T), name);
         }
     }
 

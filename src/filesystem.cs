@@ -408,8 +408,8 @@ public static class FileSystem
         // ファイルのコピー
         foreach (string file in Directory.GetFiles(sourceRoot))
         {
-            // Takes the path relative to sourceRoot; the +1 skips the separator.
-            string fileName = file.Substring(sourceRoot.Length + 1);
+            // The file's own name, so a sourceRoot with or without a trailing separator gives the same.
+            string fileName = Path.GetFileName(file);
             string target = combines(targetRoot, fileName);
             if (isCopy)
             {
@@ -429,10 +429,15 @@ public static class FileSystem
         // サブディレクトリのコピー
         foreach (string subDirectory in Directory.GetDirectories(sourceRoot))
         {
-            string subDirname = subDirectory.Substring(sourceRoot.Length + 1);
+            string subDirname = Path.GetFileName(subDirectory);
             string target = combines(targetRoot, subDirname);
             // Child paths are already full, so they are passed as Raw.
             copyOrMoveDirectory(subDirectory, target, PathType.Raw, overwriting, isCopy);
+        }
+        // A move leaves the emptied source folder behind unless it is deleted here.
+        if (!isCopy)
+        {
+            Directory.Delete(sourceRoot);
         }
         return true;
     }

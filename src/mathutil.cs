@@ -132,8 +132,8 @@ public static class MathUtil
     /// <param name="value"></param>
     public static long roundToLong(double value)
     {
-        // Math.Round rounds to even by default: 2.5 gives 2 and 3.5 gives 4.
-        return (long)System.Math.Round(value);
+        // Halves round away from zero: 2.5 gives 3 and -2.5 gives -3.
+        return (long)System.Math.Round(value, System.MidpointRounding.AwayFromZero);
     }
 
     /// <summary>

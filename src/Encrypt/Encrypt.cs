@@ -119,7 +119,8 @@ namespace Encrypt
 		public int keyBits
 		{
 			get { return _aes.KeySize; }
-			set { _aes.KeySize = value; }
+			// A new size drops the key, so the fixed key is set again, which sets the size back to its own.
+			set { _aes.KeySize = value; _aes.Key = Definitions.key; }
 		}
 
 		public int keyBytes

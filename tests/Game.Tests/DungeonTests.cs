@@ -315,7 +315,7 @@ public class DungeonTests : IDisposable
 		case "hp_up": Assert.True(player.maxHp > 100 && onPlayer(StatusEffectType.HpUp)); break;
 		case "hp_ratio_up": Assert.True(player.maxHp > 100 && onPlayer(StatusEffectType.HpRatioUp)); break;
 		case "patience": Assert.True(onPlayer(StatusEffectType.Patience)); break;
-		case "invincible": Assert.True(onPlayer(StatusEffectType.Invincible)); break;
+		case "invincible": Assert.True(onPlayer(StatusEffectType.Invincible) && player.hp == 50); break;
 		case "resist_fire": Assert.True(onPlayer(StatusEffectType.ResistFire)); break;
 		case "luck_up": Assert.True(onPlayer(StatusEffectType.LuckUp)); break;
 		case "barrier": Assert.True(player.hasAccessoryEffect(AccessoryEffectType.Barrier) && player.shield > 5); break;

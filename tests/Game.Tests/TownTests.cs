@@ -268,6 +268,7 @@ public class TownTests
 			p.itemsInBox.addIdentifiedItem(item("blaze"), 98);
 			p.itemsInBox.addNewUnidentifiedItem(item("blaze"));
 			p.itemsInBox.addNewUnidentifiedItem(item("blaze"));
+			p.itemsInBox.addNewUnidentifiedItem(item("blaze"));
 		});
 		var view = openFront<IdentificationView>(town, "onClickIdentification", "onClickIdentify");
 
@@ -279,7 +280,7 @@ public class TownTests
 		Assert.Equal(1u, playData.itemsInBag.getIdentifiedItemCount("blaze"));
 		Assert.Equal(99u, playData.itemsInBox.getIdentifiedItemCount("blaze"));
 		Assert.Equal(0u, playData.itemsInBag.unidentifiedCount + playData.itemsInBox.unidentifiedCount);
-		Assert.Equal(1000ul - 3 * 40 + 50, playData.money);
+		Assert.Equal(1000ul - 4 * 40 + 2 * 50, playData.money);
 	}
 
 	[Fact]
