@@ -3656,7 +3656,10 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 					// round増加してから.
 					processPostRound();
 
-					next(State.Move);
+					// processPostRound may have chosen SwitchToEvent for the round's post event.
+					if(!hasNextKey) {
+						next(State.Move);
+					}
 				}
 			}
 		}

@@ -76,9 +76,11 @@ public class ResourceLoader : MonoBehaviour
             AssetBundleLoadAssetOperation request
                 = AssetBundleManager.LoadAssetAsync(group, path, isPrefabType ? typeof(GameObject) : typeof(T));
 
-            // A null operation hands the callback no resource, so the caller still gets its result.
+            // A null operation hands the callback no resource a frame later, as a finished load
+            // would, so the caller still gets its result and the queue is not re-entered.
             if (request == null)
             {
+                yield return null;
                 callback(null);
                 yield break;
             }
