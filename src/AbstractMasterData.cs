@@ -39,16 +39,12 @@ public abstract class AbstractMasterData<Indexes> : IMasterData where Indexes : 
 	protected static bool tryGetLocalizedText(string[] values, int defaultIndex, int localizedIndex, ref string value, string undefinedText = "-") {
 		var temp = string.Empty;
 		// The localized column is read first, then the default language's column.
-		if (tryGetValue(values, localizedIndex, ref temp, (text, defaultValue) => text)) {
-			if (null != temp && 0 < temp.Length) {
-				value = temp;
-				return true;
-			}
-		}
-		if (tryGetValue(values, defaultIndex, ref temp, (text, defaultValue) => text)) {
-			if (null != temp && 0 < temp.Length) {
-				value = temp;
-				return true;
+		foreach (int index in new int[] { localizedIndex, defaultIndex }) {
+			if (tryGetValue(values, index, ref temp, (text, defaultValue) => text)) {
+				if (null != temp && 0 < temp.Length) {
+					value = temp;
+					return true;
+				}
 			}
 		}
 		

@@ -84,13 +84,11 @@ public class QuestBattleDetailCell : AbstractDataCell<QuestBattleDetailCell.Data
     { // 属性
       OrbIcon element;
       // The root is cleared on every setup, so a reused cell shows only this enemy's element.
+      _elementRoot.destroyChildren();
       if (enemyBattleData.element != ElementType.None) {
-        _elementRoot.destroyChildren();
         element = UnityEngine.Object.Instantiate(_orbIconPrefab);
         element.transform.SetParent(_elementRoot, false);
         element.type = enemyBattleData.element;
-      } else {
-        _elementRoot.destroyChildren();
       }
     }
 
