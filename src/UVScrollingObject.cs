@@ -24,7 +24,7 @@ public class UVScrollingObject : MonoBehaviour
 	{
 		// The mesh property hands this object its own mesh copy, so scrolling does not affect
 		// other users of the shared mesh.
-		var mesh = _meshFilter.mesh;
+		var mesh = _mesh = _meshFilter.mesh;
 		var uv = mesh.uv;
 		for(int i = 0; i < uv.Length; ++i) {
 			// The UVs grow without wrapping, so the texture's wrap mode decides how the repeat
@@ -33,9 +33,16 @@ public class UVScrollingObject : MonoBehaviour
 		}
 		mesh.uv = uv;
 	}
+	//--------------------------------------------------------------------------------
+	private void OnDestroy()
+	{
+		// The copy is this object's alone, so it goes with it.
+		if(_mesh != null) { Destroy(_mesh); }
+	}
 
 	//--------------------------------------------------------------------------------
 	// Privates.
 	//--------------------------------------------------------------------------------
 	private MeshFilter _meshFilter	= null;
+	private Mesh _mesh				= null;
 }
