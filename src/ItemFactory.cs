@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// アイテムの生成を担当するユーティリティ.
 /// </summary>
@@ -37,7 +35,7 @@ public static class ItemFactory {
 		if (data.isIdentified) {
 			return createIdentifiedItem(data.master);
 		} else {
-			return createUndentifiedItem(data.master);
+			return createUnidentifiedItem(data.master);
 		}
 	}
 
@@ -99,20 +97,20 @@ public static class ItemFactory {
 	/// <summary>
 	/// 未識別アイテムを生成します.
 	/// </summary>
-	/// <returns>The undentified item.</returns>
+	/// <returns>The unidentified item.</returns>
 	/// <param name="data">Data.</param>
-	public static AbstractItem createUndentifiedItem(UnidentifiedItemLocalData data) {
+	public static AbstractItem createUnidentifiedItem(UnidentifiedItemLocalData data) {
 		DebugUtil.assert(data != null, "data is null.");
 
-		return createUndentifiedItem(data.master);
+		return createUnidentifiedItem(data.master);
 	}
 
 	/// <summary>
 	/// 未識別アイテムを生成します.
 	/// </summary>
-	/// <returns>The undentified item.</returns>
+	/// <returns>The unidentified item.</returns>
 	/// <param name="data">Data.</param>
-	public static AbstractItem createUndentifiedItem(ItemMasterData data) {
+	public static AbstractItem createUnidentifiedItem(ItemMasterData data) {
 		// The master is kept as given so the real item can be built from it once identified.
 		DebugUtil.assert(data != null, "data is null.");
 

@@ -48,7 +48,7 @@ public class LuckUpStatusEffect : AbstractStatusEffect
     /// <summary>
     /// 切り替え判定(ex:アクセサリ)
     /// </summary>
-    public bool applyed
+    public bool applied
     {
         // The flag lives in value2 so that it travels with the local data.
         get { return this.value2 != 0; }
@@ -79,7 +79,7 @@ public class LuckUpStatusEffect : AbstractStatusEffect
     public override ITask createTaskOnContinue(AbstractBattleCharacter battleCharacter)
     {
         // Luck is added only once per application. Later continue turns return null.
-        if (this.applyed)
+        if (this.applied)
         {
             return null;
         }
@@ -87,7 +87,7 @@ public class LuckUpStatusEffect : AbstractStatusEffect
         return new Task(() =>
         {
             battleCharacter.luckExtra += (int)this.extraLuck;
-            this.applyed = true;
+            this.applied = true;
         });
     }
 
@@ -96,10 +96,10 @@ public class LuckUpStatusEffect : AbstractStatusEffect
     {
         // Luck is reverted only if it was added, so an effect that ends before any continue turn
         // leaves luck unchanged.
-        if (this.applyed)
+        if (this.applied)
         {
             battleCharacter.luckExtra -= (int)this.extraLuck;
-            this.applyed = false;
+            this.applied = false;
         }
     }
 }
