@@ -14,7 +14,7 @@ public class OrbContainer : IEnumerable, ISerializationCallbackReceiver, IEnumer
 	[SerializeField]
 	private uint _count = 0;
 	[SerializeField]
-	private ElementType[] _orbs = new ElementType[(uint)MAX_NUM];
+	private ElementType[] _orbs = new ElementType[MAX_NUM];
 	/// <summary>
 	/// Counts per ElementType, indexed by the enum value; add, remove, reposition and clear keep it
 	/// equal to the live orbs.

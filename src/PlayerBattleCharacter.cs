@@ -120,8 +120,7 @@ public class PlayerBattleCharacter : AbstractBattleCharacter<PlayerBattleCharact
 	{
 		if (_accessoryEffects.ContainsKey(type))
 		{
-			AbstractAccessoryEffect current = _accessoryEffects[type];
-			return current;
+			return _accessoryEffects[type];
 		}
 		return null;
 	}
@@ -178,10 +177,10 @@ public class PlayerBattleCharacter : AbstractBattleCharacter<PlayerBattleCharact
 		if (this.scene != null)
 		{
 			var camera = this.scene.mainCamera;
-			var leftPoint = camera.ViewportToWorldPoint(new Vector3(0.5f, 0f, 0f));
+			var centerPoint = camera.ViewportToWorldPoint(new Vector3(0.5f, 0f, 0f));
 			var lookPosition = this._cameraLookTarget.position;
 			// Moves the look target to the horizontal centre of the screen at the time of Awake.
-			lookPosition.x = leftPoint.x;
+			lookPosition.x = centerPoint.x;
 			this._cameraLookTarget.position = lookPosition;
 		}
 	}

@@ -72,11 +72,11 @@ public class PlayerGradeData
 	public string getName(uint level)
 	{
 		// 現在のマスターデータ/次のマスターデータ.
-		Grades currentData = this.getGrades(level);
-		if(currentData == null) { return string.Empty; }
+		Grades grades = this.getGrades(level);
+		if(grades == null) { return string.Empty; }
 
 		// 称号名を返す.
-		return currentData.current.name;
+		return grades.current.name;
 	}
 	
 	/**
@@ -115,7 +115,7 @@ public class PlayerGradeData
 		// It defaults to 1 to 99 when these are not set.
 		uint levelMin = 1;
 		if(current.level > 0) { levelMin = current.level; }
-		uint levelMax = 99;
+		uint levelMax = Definitions.maxLevel;
 		if(next != null && next.level > 0) { levelMax = next.level-1; }
 		float levelRatio = 0.0f;
 		// With a one-level range the ratio stays 0, which gives salaryInitial.
