@@ -144,12 +144,12 @@ public class LevelUpDialog : AbstractCommonSimpleDialog {
 
 		after.color = before.color;
 
-        uGUITextCustom b = before as uGUITextCustom;
-		uGUITextCustom a = after as uGUITextCustom;
-		if(b != null && a!= null) {
-			a.outlineType = b.outlineType;
-			a.outlineColor = b.outlineColor;
-			a.outlineThickness = b.outlineThickness;
+        uGUITextCustom beforeCustom = before as uGUITextCustom;
+		uGUITextCustom afterCustom = after as uGUITextCustom;
+		if(beforeCustom != null && afterCustom!= null) {
+			afterCustom.outlineType = beforeCustom.outlineType;
+			afterCustom.outlineColor = beforeCustom.outlineColor;
+			afterCustom.outlineThickness = beforeCustom.outlineThickness;
 		}
 	}
 }

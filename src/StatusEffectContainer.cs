@@ -60,8 +60,7 @@ public class StatusEffectContainer : IEnumerable<AbstractStatusEffect>, ISeriali
 		DebugUtil.assert(0 == result, string.Format("[セーブデータ読み込み] 存在しないステータス効果を無視しました（{0}個）", result));
 
 		foreach (var data in _history) {
-			var temp = StatusEffectFactory.createStatusEffect(data);
-			_statusEffects[data.type] = temp;
+			_statusEffects[data.type] = StatusEffectFactory.createStatusEffect(data);
 		}
 	}
 
@@ -115,8 +114,8 @@ public class StatusEffectContainer : IEnumerable<AbstractStatusEffect>, ISeriali
 	 * 削除
 	 */
 	public bool Remove(StatusEffectType type) {
-		AbstractStatusEffect temp = null;
-		return _statusEffects.TryGetValue(type, out temp) && Remove(temp);
+		AbstractStatusEffect effect = null;
+		return _statusEffects.TryGetValue(type, out effect) && Remove(effect);
 	}
 
 	/**
@@ -125,9 +124,9 @@ public class StatusEffectContainer : IEnumerable<AbstractStatusEffect>, ISeriali
 	public bool Remove(AbstractStatusEffect value) {
 		AbstractStatusEffect current = null;
 		// Only the stored instance is removed, so the history never keeps an entry the dictionary lost.
-		var result1 = _statusEffects.TryGetValue(value.type, out current) && current == value && _statusEffects.Remove(value.type);
+		var removed = _statusEffects.TryGetValue(value.type, out current) && current == value && _statusEffects.Remove(value.type);
 		// True only if both collections held the effect.
-		return (result1 && _history.Remove(value.data));
+		return (removed && _history.Remove(value.data));
 	}
 
 	/**
