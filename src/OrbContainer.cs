@@ -162,8 +162,8 @@ public class OrbContainer : IEnumerable, ISerializationCallbackReceiver, IEnumer
 		bool result = false;
 
 		// 入力の解析用の属性玉の数.
-		uint[] orbRest = new uint[System.Enum.GetValues(typeof(ElementType)).Length];
-		orbRest.fill<uint>(0);
+		uint[] removedByType = new uint[System.Enum.GetValues(typeof(ElementType)).Length];
+		removedByType.fill<uint>(0);
 
 		// 順番に調べて、指定の数に達するまでオーブを消去する.
 		for(uint i=0; i<this._count; ++i)
@@ -171,11 +171,11 @@ public class OrbContainer : IEnumerable, ISerializationCallbackReceiver, IEnumer
 			ElementType element = this.get(i);
 			// Matching orbs are taken oldest first, so the removed orbs may not be next to each
 			// other.
-			if(orbRest[(int)element] < countByType[(int)element])
+			if(removedByType[(int)element] < countByType[(int)element])
 			{
 				// 消去してカウント.
 				this.set(i, ElementType.None);
-				orbRest[(int)element]++;
+				removedByType[(int)element]++;
 				result = true;
 			}
 		}
