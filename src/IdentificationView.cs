@@ -92,7 +92,7 @@ public class IdentificationView : AbstractFacilityView
                     {
                         var countOverResult = processIdentification(identificationResult);
                         cancelSelection();
-                        refreshPosession();
+                        refreshPossession();
                         // The overflow dialog is chained to the result dialog's close handler, so
                         // it opens only after the result dialog has gone.
                         if (countOverResult != null)
@@ -193,7 +193,7 @@ public class IdentificationView : AbstractFacilityView
 
         _scrollView.sort();
 
-        refreshPosession();
+        refreshPossession();
     }
 
     /// <summary>
@@ -259,7 +259,7 @@ public class IdentificationView : AbstractFacilityView
     /// <summary>
     /// 持ち物の表示を更新する。
     /// </summary>
-    void refreshPosession()
+    void refreshPossession()
     {
         var playData = SingletonGameObject<DataManager>.instance.playData;
 

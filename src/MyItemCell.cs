@@ -132,7 +132,7 @@ public class MyItemCell : AbstractDataCell<MyItemData>
     public bool countUp()
     {
         // Count is capped both at 99 and at the amount held in the cell's own repository.
-        if (count >= 99 || count >= getPosessionCount(data.repository))
+        if (count >= 99 || count >= getPossessionCount(data.repository))
         {
             return false;
         }
@@ -214,8 +214,8 @@ public class MyItemCell : AbstractDataCell<MyItemData>
         }
 
         // Both repository counts are always shown, whichever repository the cell belongs to.
-        _countInBagText.text = getPosessionCount(ItemRepository.Bag).ToString();
-        _countInBoxText.text = getPosessionCount(ItemRepository.ItemBox).ToString();
+        _countInBagText.text = getPossessionCount(ItemRepository.Bag).ToString();
+        _countInBoxText.text = getPossessionCount(ItemRepository.ItemBox).ToString();
 
         refreshCount();
     }
@@ -234,7 +234,7 @@ public class MyItemCell : AbstractDataCell<MyItemData>
         _itemCell.actionOnClickDetail += this.onClickDetail;
     }
 
-    uint getPosessionCount(ItemRepository repository)
+    uint getPossessionCount(ItemRepository repository)
     {
         var playData = SingletonGameObject<DataManager>.instance.playData;
         switch (repository)

@@ -127,7 +127,7 @@ public class MyItemView : AbstractFacilityView {
 			managementDialog.actionOnMove += () => {
 				processMove();
 				cancelSelection();
-				refreshPosession();
+				refreshPossession();
 			};
 			managementDialog.actionOnClosed += () => {
 				_isSelectable = true;
@@ -178,7 +178,7 @@ public class MyItemView : AbstractFacilityView {
 			_scrollView.sort();
 		}
 
-		refreshPosession();
+		refreshPossession();
 	}
 
 	public override void onOpened() {
@@ -252,7 +252,7 @@ public class MyItemView : AbstractFacilityView {
 		refreshSelectedDetail();
 	}
 
-	void refreshPosession() {
+	void refreshPossession() {
 		var playData = SingletonGameObject<DataManager>.instance.playData;
 
 		_posessionCountInBagText.text = playData.itemsInBag.totalCount.ToString();

@@ -95,7 +95,7 @@ public class PurchaseView : AbstractFacilityView {
             // purchase changed what is held.
             function.actionOnPurchase += () => {
                 this.cancelSelection();
-                this.refreshPosession();
+                this.refreshPossession();
             };
             function.actionOnClosed += () => {
                 _isSelectable = true;
@@ -123,7 +123,7 @@ public class PurchaseView : AbstractFacilityView {
         _scrollView.updateContents();
 
         // 所持量.
-        this.refreshPosession();
+        this.refreshPossession();
     }
 
     public override void onOpened() {
@@ -197,7 +197,7 @@ public class PurchaseView : AbstractFacilityView {
     /// <summary>
     /// 所持量を更新.
     /// </summary>
-    private void refreshPosession() {
+    private void refreshPossession() {
         var play = SingletonGameObject<DataManager>.instance.playData;
 
         _posessionCountInBagText.text = play.itemsInBag.totalCount.ToString();

@@ -115,7 +115,7 @@ public class SaleView : AbstractFacilityView {
                 // picked entries and the price total.
                 this.processSale();
                 this.cancelSelection();
-                this.refreshPosession();
+                this.refreshPossession();
             };
             function.actionOnClosed += () => {
                 _isSelectable = true;
@@ -166,7 +166,7 @@ public class SaleView : AbstractFacilityView {
         _scrollView.sort();
 
         // 所持量.
-        this.refreshPosession();
+        this.refreshPossession();
     }
 
     public override void onOpened() {
@@ -247,7 +247,7 @@ public class SaleView : AbstractFacilityView {
     /// <summary>
     /// 所持量を更新.
     /// </summary>
-    private void refreshPosession() {
+    private void refreshPossession() {
         var play = SingletonGameObject<DataManager>.instance.playData;
 
         _posessionCountInBagText.text = play.itemsInBag.totalCount.ToString();

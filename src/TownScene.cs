@@ -161,16 +161,16 @@ public class TownScene : AbstractGameScene {
 	}
 
 	public void onClickBack() {
-		if(this.uiController.facilirtyUI != null) {
-			this.uiController.facilirtyUI.onClickBack();
+		if(this.uiController.facilityUI != null) {
+			this.uiController.facilityUI.onClickBack();
 		} else {
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Unavailable);
 		}
 	}
 
 	public void onClickFrontUIBack() {
-		if(this.uiController.facilirtyUI != null) {
-			this.uiController.facilirtyUI.onClickFrontUIBack();
+		if(this.uiController.facilityUI != null) {
+			this.uiController.facilityUI.onClickFrontUIBack();
 		} else {
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Unavailable);
 		}
@@ -375,7 +375,7 @@ public class TownScene : AbstractGameScene {
 	/// <summary>
 	/// Outside the tutorial every timing counts as processed, so callers skip their tutorial hooks.
 	/// </summary>
-	public bool isProcessdTutorialTiming(TutorialTownEventTiming timing) {
+	public bool isProcessedTutorialTiming(TutorialTownEventTiming timing) {
 		if(!this.isTutorial) {
 			return true;
 		}

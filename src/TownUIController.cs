@@ -45,7 +45,7 @@ public class TownUIController : AbstractUIController {
         get { return _frontController; }
     }
 
-    public AbstractFacilityUI facilirtyUI {
+    public AbstractFacilityUI facilityUI {
         get { return _facilityUI; }
     }
 

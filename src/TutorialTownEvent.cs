@@ -100,7 +100,7 @@ public class TutorialTownEvent {
 		return taskQueue;
 	}
 
-	private ITask createPrerocessTask(TutorialTownEventMasterData data) {
+	private ITask createPreprocessTask(TutorialTownEventMasterData data) {
 		var	taskQueue = new TaskQueue();
 		taskQueue.add(() => {
 			this.preprocess(data);

@@ -131,7 +131,7 @@ public class WorldMapScene : AbstractGameScene
 	{
 		// Keyed by master key; only symbols that have data and are active after refresh are
 		// entered, so a link to a hidden or locked dungeon is never drawn.
-		var avaiable_symbols = new System.Collections.Generic.Dictionary<string, WorldMapDungeonSymbol>();
+		var available_symbols = new System.Collections.Generic.Dictionary<string, WorldMapDungeonSymbol>();
 		foreach (var symbol in _sympolsRoot.getComponentsInChildrenWithoutSelf<WorldMapDungeonSymbol>(true))
 		{
 			// Refresh must come before the isActiveAndEnabled check because refresh can change the
@@ -143,7 +143,7 @@ public class WorldMapScene : AbstractGameScene
 				string key = symbol.data.master.key;
 				// A duplicate master key overwrites the earlier entry, so the last symbol found
 				// wins.
-				avaiable_symbols[key] = symbol;
+				available_symbols[key] = symbol;
 			}
 		}
 
@@ -159,7 +159,7 @@ public class WorldMapScene : AbstractGameScene
 		foreach (var link in links)
 		{
 			// 利用不可ならリンクを作らない
-			if (!avaiable_symbols.ContainsKey(link.key))
+			if (!available_symbols.ContainsKey(link.key))
 			{
 				continue;
 			}
@@ -170,17 +170,17 @@ public class WorldMapScene : AbstractGameScene
 			if (string.IsNullOrEmpty(link.linkedKey))
 			{
 				source = _townSymbol.transform;
-				target = avaiable_symbols[link.key].transform;
+				target = available_symbols[link.key].transform;
 			}
 			else
 			{
 				// リンク先が存在するかチェック
-				if (!avaiable_symbols.ContainsKey(link.linkedKey))
+				if (!available_symbols.ContainsKey(link.linkedKey))
 				{
 					continue;
 				}
-				source = avaiable_symbols[link.key].transform;
-				target = avaiable_symbols[link.linkedKey].transform;
+				source = available_symbols[link.key].transform;
+				target = available_symbols[link.linkedKey].transform;
 			}
 
 			// Parenting with worldPositionStays false keeps the prefab's local layout under the

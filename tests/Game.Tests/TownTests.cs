@@ -92,7 +92,7 @@ public class TownTests
 	public static T openFront<T>(TownScene town, string facility, string menu) where T : AbstractFacilityView
 	{
 		open(town, facility);
-		GameHarness.tap((AbstractFacilityUI)town.uiController.facilirtyUI, menu);
+		GameHarness.tap((AbstractFacilityUI)town.uiController.facilityUI, menu);
 		return town.GetComponentInChildren<T>();
 	}
 
