@@ -132,7 +132,7 @@ public class MyItemCell : AbstractDataCell<MyItemData>
     public bool countUp()
     {
         // Count is capped both at 99 and at the amount held in the cell's own repository.
-        if (count >= 99 || count >= getPossessionCount(data.repository))
+        if (count >= Definitions.maxItemCount || count >= getPossessionCount(data.repository))
         {
             return false;
         }

@@ -81,7 +81,7 @@ public class PayStatementData
 	public PayStatementData(bool applyCurrentPlayData = false)
 	{
 		// ボーナスは空を作っておく.
-		for(uint i=1; i<=5; ++i)
+		for(uint i=1; i<=Definitions.maxQuestRank; ++i)
 		{
 			// Ranks 1 to 5 always have an entry, even when no quests were completed.
 			this._questBonuses[i] = new QuestBonusData(i, 0);
@@ -107,7 +107,7 @@ public class PayStatementData
 		// クエストをランク毎にコピー.
 		uint[] questCounts = playData.completedQuestCounts;
 		// Array index i holds rank i+1; a shorter array leaves the higher ranks at 0.
-		for(uint i=0; i<5; ++i)
+		for(uint i=0; i<Definitions.maxQuestRank; ++i)
 		{
 			if(i >= questCounts.Length) { break; }
 

@@ -239,7 +239,7 @@ public class PayStatementDialog : AbstractDialog {
     if (_screenshotPath == null) {
       // The path is relative and is resolved against pathType External when written and again when
       // posted.
-      _screenshotPath = "PayStatements/PayStatement.png";
+      _screenshotPath = Definitions.payStatementRoot + Definitions.payStatementName;
     }
   }
 
@@ -279,7 +279,7 @@ public class PayStatementDialog : AbstractDialog {
       // The old file is deleted first, so the existsFile check afterwards proves that this write
       // succeeded.
       FileSystem.deleteFile(_screenshotPath, pathType);
-      FileSystem.createDirectory("PayStatements/", pathType);
+      FileSystem.createDirectory(Definitions.payStatementRoot, pathType);
       FileSystem.writeBytes(_screenshotPath, bytes, pathType);
     }
 

@@ -123,7 +123,7 @@ public class TitleScene : AbstractGameScene {
     // Hidden regardless; the interactable flag set later in checkIAP has no visible effect while
     // hidden.
     _restoreButton.gameObject.SetActive(false);
-    _versionText.text += "1.3.5";
+    _versionText.text += Definitions.appVersion;
   }
 
   protected override void Start() {
