@@ -227,7 +227,6 @@ public class PayStatementData
 	private uint getDeduction(uint index)
 	{
 		SystemMasterData systemMaster = DataManager.instance.system;
-		uint result = MathUtil.multiplyByPercentage(this._baseSalary, systemMaster.getDeduction(index));
-		return result;
+		return MathUtil.multiplyByPercentage(this._baseSalary, systemMaster.getDeduction(index));
 	}
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Plays the entries of one tutorial timing in order. _index points at the next entry to run.
 /// </summary>
@@ -54,8 +52,7 @@ public class TutorialTownEvent {
 		var	addDataTasks = new TaskSystem();
 		while(this._index < this._data.events.Count) {
 			TutorialTownEventMasterData	data = this._data.events[this._index];
-			var nextTask = this.createTask(data);
-			addDataTasks.add(nextTask);
+			addDataTasks.add(this.createTask(data));
 			
 			++this._index;
 			// The break limits each call to one entry. The caller waits for it to finish before
@@ -73,16 +70,13 @@ public class TutorialTownEvent {
 	// ----------------------------------------------
 
 	private bool preprocess(TutorialTownEventMasterData data) {
-		var	type = data.type;
-
 		return false;
 	}
 
 	private ITask createTask(TutorialTownEventMasterData data) {
 		TaskQueue	taskQueue = new TaskQueue();
 
-		var	type = data.type;
-		switch(type) {
+		switch(data.type) {
 		case TutorialTownEventType.Speak: {
 				var	storyData = new StoryCell.Data(data.character, data.text, true);
 				taskQueue.add(() => {

@@ -147,8 +147,7 @@ public class WorldMapScene : AbstractGameScene
 			}
 		}
 
-		var town_symbol = _townSymbol;
-		town_symbol.refresh();
+		_townSymbol.refresh();
 
 		// リンクを一旦削除してから作り直す
 		_linksRoot.destroyChildren();
