@@ -69,28 +69,28 @@ public class LoopingBackground : MonoBehaviour {
 		float width = camera.calcOrthographicWidthHalf() * 2.0f;
 		// Enough copies to cover the screen width once. With a screen 20 wide and a sprite 6 wide
 		// this makes 4 copies.
-		int num = Mathf.CeilToInt( width / this.unscaledWidth );
-		GameObject parent = null;
-		for( int i = 0; i < num; ++i ) {
+		int mirrorCount = Mathf.CeilToInt( width / this.unscaledWidth );
+		GameObject mirror = null;
+		for( int i = 0; i < mirrorCount; ++i ) {
 			Vector3 localPosition = new Vector3( this.unscaledWidth * ( i + 1 ), 0.0f, 0.0f );
-			if( parent == null ) {
-				parent = Instantiate( this.gameObject, localPosition, this.transform.localRotation ) as GameObject;
+			if( mirror == null ) {
+				mirror = Instantiate( this.gameObject, localPosition, this.transform.localRotation ) as GameObject;
 				// The first copy drops its LoopingBackground so it doesn't make copies of its own;
 				// later copies are cloned from it and so have none either.
-				foreach( LoopingBackground source in parent.GetComponents<LoopingBackground>() ) {
+				foreach( LoopingBackground source in mirror.GetComponents<LoopingBackground>() ) {
 					DestroyImmediate( source );
 				}
 			} else {
-				string name = parent.name;
-				parent = Instantiate( parent, localPosition, this.transform.localRotation ) as GameObject;
+				string name = mirror.name;
+				mirror = Instantiate( mirror, localPosition, this.transform.localRotation ) as GameObject;
 				// Keeps the first copy's name instead of getting another "(Clone)" suffix.
-				parent.name = name;
+				mirror.name = name;
 			}
-			parent.transform.SetParent( this.transform, false );
+			mirror.transform.SetParent( this.transform, false );
 			// Copies are placed in local space, so the copied world scale is reset to avoid
 			// scaling twice.
-			parent.transform.localScale = Vector3.one;
-			this._mirrors.Add( parent );
+			mirror.transform.localScale = Vector3.one;
+			this._mirrors.Add( mirror );
 		}
 	}
 

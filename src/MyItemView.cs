@@ -436,32 +436,32 @@ public class MyItemView : AbstractFacilityView {
 
 			AbstractItemLocalData addedItem = null;
 			if (item is ItemLocalData) {
-				var casted = (ItemLocalData)item;
+				var identifiedItem = (ItemLocalData)item;
 
 				// Asking for the whole stack or more is clamped to the amount held. The source row
 				// is then removed, because its stack is used up.
-				if (count >= casted.count) {
+				if (count >= identifiedItem.count) {
 					// 現在の保持数以上は指定できない
-					count = casted.count;
+					count = identifiedItem.count;
 
 					// 保持数分の移動なので必ず削除
 					shouldRemove = true;
 				}
 				
-				var moved = from.moveIdentifiedItem(to, casted.key, count);
+				var moved = from.moveIdentifiedItem(to, identifiedItem.key, count);
 				// The destination row is only added when the full requested amount arrived.
 				if (moved.count == count) {
 					addedItem = moved;
 				}
 			} else if (item is UnidentifiedItemLocalData) {
-				var casted = (UnidentifiedItemLocalData)item;
+				var unidentifiedItem = (UnidentifiedItemLocalData)item;
 
 				// 常に保持数分の移動なので必ず削除
 				shouldRemove = true;
 
 				// An unidentified item always moves as a whole, so its source row is always
 				// removed.
-				addedItem = from.moveUnidentifiedItem(to, casted);
+				addedItem = from.moveUnidentifiedItem(to, unidentifiedItem);
 			} else {
 				// 謎に特別なアイテムだが必ず処理を飛ばす
 				continue;

@@ -89,19 +89,19 @@ public class PurchaseView : AbstractFacilityView {
 
             SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide);
 
-            var function = uiRoot.createDialog<PurchaseDialog>(ResourcePath.Dialog.PurchaseDialog);
-            function.setup(new ItemEnumerator(_selectedItems), _totalPrice);
+            var purchaseDialog = uiRoot.createDialog<PurchaseDialog>(ResourcePath.Dialog.PurchaseDialog);
+            purchaseDialog.setup(new ItemEnumerator(_selectedItems), _totalPrice);
             // After a purchase the picks are cleared and the bag and box counts redrawn, since the
             // purchase changed what is held.
-            function.actionOnPurchase += () => {
+            purchaseDialog.actionOnPurchase += () => {
                 this.cancelSelection();
                 this.refreshPossession();
             };
-            function.actionOnClosed += () => {
+            purchaseDialog.actionOnClosed += () => {
                 _isSelectable = true;
             };
 
-            return function;
+            return purchaseDialog;
         });
     }
 
@@ -241,10 +241,10 @@ public class PurchaseView : AbstractFacilityView {
         this.openDialog(() => {
             SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide);
 
-            var function = uiRoot.createDialog<ItemDetailDialog>(ResourcePath.Dialog.ItemDetailDialog);
-            function.setup(data);
+            var detailDialog = uiRoot.createDialog<ItemDetailDialog>(ResourcePath.Dialog.ItemDetailDialog);
+            detailDialog.setup(data);
 
-            return function;
+            return detailDialog;
         });
     }
 

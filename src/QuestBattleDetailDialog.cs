@@ -21,16 +21,16 @@ public class QuestBattleDetailDialog : AbstractCommonSimpleDialog {
     _data = data;
 
     // Enemy master keys already listed, so each enemy appears once.
-    var addedDatas = new System.Collections.Generic.HashSet<string>();
+    var addedEnemyKeys = new System.Collections.Generic.HashSet<string>();
     foreach (QuestEncounterMasterData encounter in data.encounters) {
       EnemyBattleCharacterData enemyData = encounter.enemyBattleData;
       // Encounters with no battle data are skipped. Their cells use the same data for enemy and
       // final form.
-      if (enemyData == null || addedDatas.Contains(enemyData.master.key)) {
+      if (enemyData == null || addedEnemyKeys.Contains(enemyData.master.key)) {
         continue;
       }
       _scrollView.addData(new QuestBattleDetailCell.Data(enemyData, enemyData));
-      addedDatas.Add(enemyData.master.key);
+      addedEnemyKeys.Add(enemyData.master.key);
     }
 
     QuestRoundData finalRoundData = _data.finalRound;
@@ -45,9 +45,9 @@ public class QuestBattleDetailDialog : AbstractCommonSimpleDialog {
       bool isBoss = (round == finalRoundData);
       // The boss round is always added, even if the same enemy was already listed, so it can
       // appear twice, once with the boss marker.
-      if (isBoss || !addedDatas.Contains(enemyData.master.key)) {
+      if (isBoss || !addedEnemyKeys.Contains(enemyData.master.key)) {
         _scrollView.addData(new QuestBattleDetailCell.Data(enemyData, finalFormData, isBoss));
-        addedDatas.Add(enemyData.master.key);
+        addedEnemyKeys.Add(enemyData.master.key);
       }
     }
   }

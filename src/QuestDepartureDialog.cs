@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // クエスト出発ダイアログ.
@@ -70,9 +69,9 @@ public class QuestDepartureDialog : AbstractCommonSimpleDialog
 		{
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide, 1.0f);
 
-			var d = uiRoot.createDialog<QuestBattleDetailDialog>(ResourcePath.Dialog.QuestBattleDetailDialog);
-			d.setup(_quest);
-			return d;
+			var dialog = uiRoot.createDialog<QuestBattleDetailDialog>(ResourcePath.Dialog.QuestBattleDetailDialog);
+			dialog.setup(_quest);
+			return dialog;
 		});
 	}
 
@@ -103,10 +102,10 @@ public class QuestDepartureDialog : AbstractCommonSimpleDialog
 		var enemyElements = new bool[System.Enum.GetValues(typeof(ElementType)).Length].fill(false);
 
 		// 出てくる敵の属性.
-		foreach (var e in _quest.encounters)
+		foreach (var encounter in _quest.encounters)
 		{
 			// Encounters and rounds may have no enemy; those entries add no element.
-			var enemy = e.enemy;
+			var enemy = encounter.enemy;
 			if (enemy == null)
 			{
 				continue;

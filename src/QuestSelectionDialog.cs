@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 // クエスト選択ダイアログ.
 public class QuestSelectionDialog : AbstractCommonSimpleDialog
@@ -83,9 +81,9 @@ public class QuestSelectionDialog : AbstractCommonSimpleDialog
 				SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide, 1.0f);
 
 				// ダイアログ表示.
-				var d = uiRoot.createDialog<QuestDepartureDialog>(ResourcePath.Dialog.QuestDepartureDialog);
-				d.setup(_data, cell.data);
-				return d;
+				var dialog = uiRoot.createDialog<QuestDepartureDialog>(ResourcePath.Dialog.QuestDepartureDialog);
+				dialog.setup(_data, cell.data);
+				return dialog;
 			});
 	}
 }

@@ -108,20 +108,20 @@ public class SaleView : AbstractFacilityView {
 
             SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide);
 
-            var function = uiRoot.createDialog<SaleDialog>(ResourcePath.Dialog.SaleDialog);
-            function.setup(new ItemEnumerator(_selectedItems), _totalPrice);
-            function.actionOnSale += () => {
+            var saleDialog = uiRoot.createDialog<SaleDialog>(ResourcePath.Dialog.SaleDialog);
+            saleDialog.setup(new ItemEnumerator(_selectedItems), _totalPrice);
+            saleDialog.actionOnSale += () => {
                 // The sale is applied before clearing the picks, because processSale reads the
                 // picked entries and the price total.
                 this.processSale();
                 this.cancelSelection();
                 this.refreshPossession();
             };
-            function.actionOnClosed += () => {
+            saleDialog.actionOnClosed += () => {
                 _isSelectable = true;
             };
 
-            return function;
+            return saleDialog;
         });
     }
 
@@ -335,10 +335,10 @@ public class SaleView : AbstractFacilityView {
         this.openDialog(() => {
             SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide);
 
-            var function = uiRoot.createDialog<ItemDetailDialog>(ResourcePath.Dialog.ItemDetailDialog);
-            function.setup(data);
+            var detailDialog = uiRoot.createDialog<ItemDetailDialog>(ResourcePath.Dialog.ItemDetailDialog);
+            detailDialog.setup(data);
 
-            return function;
+            return detailDialog;
         });
     }
 

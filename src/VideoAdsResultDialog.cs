@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // 動画広告報酬獲得ダイアログ.
@@ -93,9 +92,9 @@ public class VideoAdsResultDialog : AbstractCommonYesNoDialog
 		{
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide, 1.0f);
 
-			var d = uiRoot.createDialog<ItemDetailDialog>(ResourcePath.Dialog.ItemDetailDialog);
-			d.setup(cell.data.itemData);
-			return d;
+			var dialog = uiRoot.createDialog<ItemDetailDialog>(ResourcePath.Dialog.ItemDetailDialog);
+			dialog.setup(cell.data.itemData);
+			return dialog;
 		});
 	}
 }
