@@ -133,7 +133,7 @@ public class PurchaseDialog : AbstractCommonYesNoDialog {
     _totalPrice = totalPrice;
     _scrollView.clear();
     _scrollView.addDataRange(items);
-    // Sorting with null presumably uses the scroll view's default order.
+    // Sorting with null uses the scroll view's default order, by master id.
     _scrollView.sort(null);
   }
 
