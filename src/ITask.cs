@@ -5,11 +5,3 @@ public interface ITask {
 	bool finished { get; }
 	void update();
 }
-
-public enum TaskResult {
-	  Continue
-	, Finished
-	, End = Finished
-	, ContinueSameFrame = Continue
-	, Running = Continue
-}

@@ -1,0 +1,7 @@
+public enum TaskResult {
+	  Continue
+	, Finished
+	, End = Finished
+	, ContinueSameFrame = Continue
+	, Running = Continue
+}
