@@ -24,7 +24,7 @@ public class QuestEventMasterData : AbstractMasterData<QuestEventMasterData.Inde
 			for(int i = 0; i < header.Length; ++i) {
 				string[] representData = header[i].Split('/');
 				string headerName = representData[0];
-				string defaultText = (representData.Length > 1) ? representData[1] : null;
+				string languageCode = (representData.Length > 1) ? representData[1] : null;
 				switch(headerName) {
 				case "Key": key = i; break;
 				case "Type": type = i; break;
@@ -33,8 +33,8 @@ public class QuestEventMasterData : AbstractMasterData<QuestEventMasterData.Inde
 				case "Known": known = i; break;
 				case "Character": character = i; break;
 				case "Path": path = i; break;
-				case "Title": assignLocalizedIndex(defaultText, i, ref title, ref titleLocalized); break;
-				case "Text": assignLocalizedIndex(defaultText, i, ref text, ref textLocalized); break;
+				case "Title": assignLocalizedIndex(languageCode, i, ref title, ref titleLocalized); break;
+				case "Text": assignLocalizedIndex(languageCode, i, ref text, ref textLocalized); break;
 				default: DebugUtil.warning("Ignored Index: " + header[i]); break;
 				}
 			}

@@ -23,11 +23,11 @@ public class QuestMasterData : AbstractMasterData<QuestMasterData.Indexes> {
 			for(int i = 0; i < header.Length; ++i) {
 				string[] representData = header[i].Split('/');
 				string headerName = representData[0];
-				string defaultText = (representData.Length > 1) ? representData[1] : null;
+				string languageCode = (representData.Length > 1) ? representData[1] : null;
 				switch(headerName) {
 				case "Key": key = i; break;
-				// Name supports the "Name/Default" header form for its localized default text.
-				case "Name": assignLocalizedIndex(defaultText, i, ref name, ref nameLocalized); break;
+				// Name supports the "Name/<language code>" header form for its localized text.
+				case "Name": assignLocalizedIndex(languageCode, i, ref name, ref nameLocalized); break;
 				case "Type": type = i; break;
 				case "DungeonKey": dungeonKey = i; break;
 				case "Rank": rank = i; break;

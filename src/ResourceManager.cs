@@ -378,11 +378,11 @@ public class ResourceManager : SingletonGameObject<ResourceManager>
         variants = new string[] { I18N.toLanguageCode(I18N.applicationLanguage).ToLowerInvariant() };
 
         var assetBundleName = Utility.GetPlatformName();
-        var _manifestLoadOperation = AssetBundleManager.Initialize(assetBundleName, isAsync);
+        var manifestLoadOperation = AssetBundleManager.Initialize(assetBundleName, isAsync);
         // In synchronous mode, or when no operation is returned, the manifest step is not awaited.
-        if (isAsync && _manifestLoadOperation != null)
+        if (isAsync && manifestLoadOperation != null)
         {
-            yield return StartCoroutine(_manifestLoadOperation);
+            yield return StartCoroutine(manifestLoadOperation);
         }
 
         _isReadyAssetBundleManager = true;

@@ -38,9 +38,9 @@ public class SoundManager : SingletonGameObject<SoundManager>
     /// <summary>
     /// A duration of 0 makes SoundPlayer use its default fade.
     /// </summary>
-    public void stopBGM(float fadeDuratioin = 0f)
+    public void stopBGM(float fadeDuration = 0f)
     {
-        _player.stopBGM(fadeDuratioin);
+        _player.stopBGM(fadeDuration);
     }
     public void playSE(ResourcePath.SE type, float volume = 1f)
     {

@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 
 /// <summary>
 /// One credits roll entry. Only Type is required; every text column is localized and may carry a
-/// "Name/Default" header.
+/// "Name/xx" header, where xx is a language code.
 /// </summary>
 public class StaffMasterData : AbstractMasterData<StaffMasterData.Indexes> {
 	public class Indexes : AbstractMasterDataIndexes {
@@ -27,17 +27,17 @@ public class StaffMasterData : AbstractMasterData<StaffMasterData.Indexes> {
 			for(int i = 0; i < header.Length; ++i) {
 				string[] representData = header[i].Split('/');
 				string headerName = representData[0];
-				string defaultText = (representData.Length > 1) ? representData[1] : null;
+				string languageCode = (representData.Length > 1) ? representData[1] : null;
 				switch(headerName) {
 				case "Type": type = i; break;
 				case "NewPage": newPage = i; break;
-				case "Title": assignLocalizedIndex(defaultText, i, ref title, ref titleLocalized); break;
+				case "Title": assignLocalizedIndex(languageCode, i, ref title, ref titleLocalized); break;
 				// The header is "Parts", but it fills the part and partLocalized indexes.
-				case "Parts": assignLocalizedIndex(defaultText, i, ref part, ref partLocalized); break;
-				case "Company": assignLocalizedIndex(defaultText, i, ref company, ref companyLocalized); break;
-				case "Post": assignLocalizedIndex(defaultText, i, ref post, ref postLocalized); break;
-				case "Group": assignLocalizedIndex(defaultText, i, ref group, ref groupLocalized); break;
-				case "Names": assignLocalizedIndex(defaultText, i, ref names, ref namesLocalized); break;
+				case "Parts": assignLocalizedIndex(languageCode, i, ref part, ref partLocalized); break;
+				case "Company": assignLocalizedIndex(languageCode, i, ref company, ref companyLocalized); break;
+				case "Post": assignLocalizedIndex(languageCode, i, ref post, ref postLocalized); break;
+				case "Group": assignLocalizedIndex(languageCode, i, ref group, ref groupLocalized); break;
+				case "Names": assignLocalizedIndex(languageCode, i, ref names, ref namesLocalized); break;
 				case "Duration": duration = i; break;
 				default: DebugUtil.warning("Ignored Index: " + header[i]); break;
 				}

@@ -94,14 +94,14 @@ public class StatusEffectLocalData : ISerializationCallbackReceiver {
 		get {
 			// Builds a new master object each read, using the starting count rather than the
 			// remaining count.
-			var item = new StatusEffectMasterData();
-			item.type   = _type;
-			item.count  = _defaultCount;
-			item.value1 = _value1;
-			item.value2 = _value2;
-			item.value3 = _value3;
+			var data = new StatusEffectMasterData();
+			data.type   = _type;
+			data.count  = _defaultCount;
+			data.value1 = _value1;
+			data.value2 = _value2;
+			data.value3 = _value3;
 			
-			return item;
+			return data;
 		}
 	}
 	

@@ -18,10 +18,10 @@ public class TownEventMasterData : AbstractMasterData<TownEventMasterData.Indexe
 				// field, and the part after it, or null when there is no slash, is passed on to
 				// choose between the plain and localized text index.
 				string[] names = header [i].Split ('/');
-				string left = names [0];
-				string right = names.Length <= 1 ? null : names [1];
+				string headerName = names [0];
+				string languageCode = names.Length <= 1 ? null : names [1];
 
-				switch (left) {
+				switch (headerName) {
 				case "Character":
 					character = i;
 					break;
@@ -29,7 +29,7 @@ public class TownEventMasterData : AbstractMasterData<TownEventMasterData.Indexe
 					this.isOut = i;
 					break;
 				case "Text":
-					assignLocalizedIndex (right, i, ref text, ref textLocalized);
+					assignLocalizedIndex (languageCode, i, ref text, ref textLocalized);
 					break;
 				case "GroupKey":
 					groupKey = i;

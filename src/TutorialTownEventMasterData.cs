@@ -19,10 +19,10 @@ public class TutorialTownEventMasterData : AbstractMasterData<TutorialTownEventM
 		public override void setup(string[] header) {
 			for (int i = 0; i < header.Length; ++i) {
 				string[] names = header [i].Split ('/');
-				string left = names [0];
-				string right = names.Length <= 1 ? null : names [1];
+				string headerName = names [0];
+				string languageCode = names.Length <= 1 ? null : names [1];
 
-				switch (left) {
+				switch (headerName) {
 				case "Timing":
 					timing = i;
 					break;
@@ -36,10 +36,10 @@ public class TutorialTownEventMasterData : AbstractMasterData<TutorialTownEventM
 					path = i;
 					break;
 				case "Title":
-					assignLocalizedIndex (right, i, ref title, ref titleLocalized);
+					assignLocalizedIndex (languageCode, i, ref title, ref titleLocalized);
 					break;
 				case "Text":
-					assignLocalizedIndex (right, i, ref text, ref textLocalized);
+					assignLocalizedIndex (languageCode, i, ref text, ref textLocalized);
 					break;
 				default:
 					DebugUtil.warning ("Ignored Index: " + header[i]);

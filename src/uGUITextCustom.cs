@@ -255,7 +255,7 @@ public class uGUITextCustom : Text {
 				Color mainColor = this.getMainColor( characterInfo );
 
 				//PopulateMesh内で文字列からmeshの描画情報を生成した物に対して、文字装飾を付けたしていく
-				int tomp = toFill.currentVertCount;
+				int firstVertex = toFill.currentVertCount;
 
 				//文字の数だけ回して、文字要素を追加
 				UIVertex[] tempVec = this.editVertexInfo( verts, mainColor, charCount );
@@ -272,8 +272,8 @@ public class uGUITextCustom : Text {
 
 				// Two triangles 0-1-2 and 2-3-0 cover the quad in the order top-left, top-right,
 				// bottom-right, bottom-left.
-				toFill.AddTriangle( tomp, tomp + 1, tomp + 2 );
-				toFill.AddTriangle( tomp + 2, tomp + 3, tomp );
+				toFill.AddTriangle( firstVertex, firstVertex + 1, firstVertex + 2 );
+				toFill.AddTriangle( firstVertex + 2, firstVertex + 3, firstVertex );
 			}
 		}
 
@@ -497,7 +497,7 @@ public class uGUITextCustom : Text {
 				//特殊フラグ解析
 				int bitSpecial = ( characterInfo.bearing >> CustomFontDef.BITSHIFT_VALUE );
 				//データは128からしか入っていないので、
-				float ofsterHeight = bitSpecial * Mathf.Pow( 2, CustomFontDef.BITSHIFT_VALUE ) + CustomFontDef.OFFSET;
+				float offsetX = bitSpecial * Mathf.Pow( 2, CustomFontDef.BITSHIFT_VALUE ) + CustomFontDef.OFFSET;
 
 
 				//頂点情報を追加
@@ -525,7 +525,7 @@ public class uGUITextCustom : Text {
 						tempOffset.x = tempOffset.x + characterInfo.advance * charScale;
 					}
 
-					v.position.x -= ofsterHeight * charScale;
+					v.position.x -= offsetX * charScale;
 
 					//文字間隔
 					v.position.x += ( this._kerning * charScale ) * stringCount;
