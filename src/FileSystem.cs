@@ -520,7 +520,7 @@ public static class FileSystem
 
     public static string getFilePath(Func<AndroidJavaObject, AndroidJavaObject> func)
     {
-        string result = AndroidUtil.processActivity<string>((activity) =>
+        return AndroidUtil.processActivity<string>((activity) =>
         {
             using (AndroidJavaObject filesDir = func(activity))
             {
@@ -528,6 +528,5 @@ public static class FileSystem
                 return filesDir.Call<string>("getAbsolutePath");
             }
         });
-        return result;
     }
 }

@@ -56,8 +56,7 @@ public static class MathUtil
         float sum = 0;
         foreach (var val in weights)
         {
-            float v = (float)val;
-            sum += v;
+            sum += val;
         }
 
         // All-zero or negative totals count as no win.

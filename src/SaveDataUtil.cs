@@ -120,13 +120,11 @@ public static class SaveDataUtil
 
     private static string getPlayDataPath(uint index, bool backup = false)
     {
-        var path = getIndexedPath(playDataPath, extension, index, backup);
-        return path;
+        return getIndexedPath(playDataPath, extension, index, backup);
     }
     private static string getDungeonPlayDataPath(uint index, bool backup = false)
     {
-        var path = getIndexedPath(dungeonPlayDataPath, extension, index, backup);
-        return path;
+        return getIndexedPath(dungeonPlayDataPath, extension, index, backup);
     }
 
     /// <summary>
@@ -146,8 +144,7 @@ public static class SaveDataUtil
         var text = readText(path);
         if (text != null) {
             try {
-                var data = JsonUtility.FromJson<T>(text);
-                return data;
+                return JsonUtility.FromJson<T>(text);
             } catch (Exception exception) {
                 // Malformed JSON is treated the same as a missing file, so load falls back to the
                 // backup.
@@ -236,8 +233,7 @@ public static class SaveDataUtil
                     var cipher = new AesEncryptor(128);
                     cipher.decrypt(ciphertext, plaintext);
 
-                    var bytes2 = plaintext.ToArray();
-                    return Definitions.encoding.GetString(bytes2); 
+                    return Definitions.encoding.GetString(plaintext.ToArray());
                 }
             }
         } catch (Exception exception) {

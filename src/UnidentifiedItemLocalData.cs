@@ -47,7 +47,7 @@ public class UnidentifiedItemLocalData : AbstractItemLocalData {
 		if (null != item) {
 			// Two unidentified items order by timestamp, oldest first; others use the base
 			// ordering.
-			return timestamp.CompareTo(((UnidentifiedItemLocalData)other).timestamp);
+			return timestamp.CompareTo(item.timestamp);
 		} else {
 			return base.CompareTo(other);
 		}

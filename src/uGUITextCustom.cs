@@ -793,7 +793,7 @@ public class uGUITextCustom : Text {
 		outLineComponent.effectColor = this.outlineColor;
 
 		//文字サイズの10％を、文字の縁幅デフォルトに
-		float newThickness = (float)this.outlineThickness * this.fontSize * PREFERRED_SIZE_BUFFER;
+		float newThickness = this.outlineThickness * this.fontSize * PREFERRED_SIZE_BUFFER;
 		outLineComponent.thickness = newThickness;
 	}
 	#endregion
