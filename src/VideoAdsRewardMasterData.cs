@@ -67,19 +67,19 @@ public class VideoAdsRewardMasterData : AbstractMasterData<VideoAdsRewardMasterD
 	// アイテムキー１
 	public string	itemKey1 = string.Empty;
 	// 確率１
-	public uint		probability1 = (uint)1;
+	public uint		probability1 = 1;
 	// アイテムキー２
 	public string	itemKey2 = string.Empty;
 	// 確率２
-	public uint		probability2 = (uint)1;
+	public uint		probability2 = 1;
 	// アイテムキー３
 	public string	itemKey3 = string.Empty;
 	// 確率３
-	public uint		probability3 = (uint)1;
+	public uint		probability3 = 1;
 	// アイテムキー４
 	public string	itemKey4 = string.Empty;
 	// 確率４
-	public uint		probability4 = (uint)1;
+	public uint		probability4 = 1;
 	// アイテムキー５
 	public string	itemKey5 = string.Empty;
 
@@ -214,7 +214,7 @@ public class VideoAdsRewardMasterData : AbstractMasterData<VideoAdsRewardMasterD
 	/// </summary>
 	private float getModifiedProbability(string key, uint probability) {
 		ItemContainer itemsInBox = SingletonGameObject<DataManager>.instance.playData.itemsInBox;
-		if (itemsInBox.getIdentifiedItemCount(key) < 99) {
+		if (itemsInBox.getIdentifiedItemCount(key) < Definitions.maxItemCount) {
 			return MathUtil.fromPercentage(probability);
 		}
 		else {
