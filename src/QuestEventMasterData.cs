@@ -1,8 +1,3 @@
-using System;
-using UnityEngine;
-using System.IO;
-using System.Security.Cryptography;
-
 /// <summary>
 /// One quest event row: a type, a wait flag, a duration, a character, a path, and localized title
 /// and text.

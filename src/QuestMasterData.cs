@@ -1,7 +1,3 @@
-using System;
-using UnityEngine;
-using System.Security.Cryptography;
-
 /// <summary>
 /// Quest definition row. Key, Name, DungeonKey and Rank are asserted present; the other columns are
 /// optional.

@@ -1,7 +1,3 @@
-using System;
-using UnityEngine;
-using System.Security.Cryptography;
-
 /// <summary>
 /// One credits roll entry. Only Type is required; every text column is localized and may carry a
 /// "Name/xx" header, where xx is a language code.

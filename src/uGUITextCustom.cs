@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using System;
 
 /// <summary>
 /// Text subclass that lays out bitmap (non-dynamic) fonts itself, adding weight, letter spacing,
