@@ -263,7 +263,7 @@ public class SoundPlayer : MonoBehaviour
 
         // Null list entries are dropped before index 0 becomes the first current source.
         _bgmSources.RemoveAll(source => source == null);
-        // The prefab is not in the repository: without its sources one pair is made here.
+        // A prefab that gives no sources gets one pair made here.
         if (_bgmSources.Count == 0) {
             _bgmSources.Add(new BGMSource { intro = gameObject.AddComponent<AudioSource>(), loop = gameObject.AddComponent<AudioSource>() });
         }
