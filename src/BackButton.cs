@@ -10,7 +10,7 @@ public class BackButton : AnimatorObject {
 	/// </summary>
 	protected const string Trigger_Open  = "toOpen";
 	protected const string Trigger_Close = "toClose";
-	protected const string Trigger_Idel  = "toIdle";
+	protected const string Trigger_Idle  = "toIdle";
 
 	private TaskQueue _taskQueue = new TaskQueue();
 
@@ -20,7 +20,7 @@ public class BackButton : AnimatorObject {
 		this.resetTriggers();
 		if( skipAnimation ) {
 			// Skipping goes straight to idle, so the sprite is visible without the open animation.
-			this.animator.SetTrigger( BackButton.Trigger_Idel );
+			this.animator.SetTrigger( BackButton.Trigger_Idle );
 		} else {
 			this.animator.SetTrigger( BackButton.Trigger_Open );
 		}
@@ -50,6 +50,6 @@ public class BackButton : AnimatorObject {
 	private void resetTriggers() {
 		this.animator.ResetTrigger( BackButton.Trigger_Open );
 		this.animator.ResetTrigger( BackButton.Trigger_Close );
-		this.animator.ResetTrigger( BackButton.Trigger_Idel );
+		this.animator.ResetTrigger( BackButton.Trigger_Idle );
 	}
 }

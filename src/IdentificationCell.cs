@@ -77,7 +77,7 @@ public class IdentificationCell : AbstractSelectableDataCell<IdentificationData>
 		this.icon.setup(this.data.unidentifiedItem.itemData, this.data.repository);
 
 		// The name and cost come from the unidentified form of the item, not its true form.
-		AbstractItem	item = ItemFactory.createUndentifiedItem(this.data.unidentifiedItem);
+		AbstractItem	item = ItemFactory.createUnidentifiedItem(this.data.unidentifiedItem);
 		this._nameText.text = item.name;
 		this._costText.text = item.cost.ToString();
 		this._priceText.text = this.data.price.toCommaSeparatedString();

@@ -37,7 +37,7 @@ public static class ItemFactory {
 		if (data.isIdentified) {
 			return createIdentifiedItem(data.master);
 		} else {
-			return createUndentifiedItem(data.master);
+			return createUnidentifiedItem(data.master);
 		}
 	}
 
@@ -101,10 +101,10 @@ public static class ItemFactory {
 	/// </summary>
 	/// <returns>The undentified item.</returns>
 	/// <param name="data">Data.</param>
-	public static AbstractItem createUndentifiedItem(UnidentifiedItemLocalData data) {
+	public static AbstractItem createUnidentifiedItem(UnidentifiedItemLocalData data) {
 		DebugUtil.assert(data != null, "data is null.");
 
-		return createUndentifiedItem(data.master);
+		return createUnidentifiedItem(data.master);
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ public static class ItemFactory {
 	/// </summary>
 	/// <returns>The undentified item.</returns>
 	/// <param name="data">Data.</param>
-	public static AbstractItem createUndentifiedItem(ItemMasterData data) {
+	public static AbstractItem createUnidentifiedItem(ItemMasterData data) {
 		// The master is kept as given so the real item can be built from it once identified.
 		DebugUtil.assert(data != null, "data is null.");
 
