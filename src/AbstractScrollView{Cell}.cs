@@ -189,11 +189,11 @@ public abstract class AbstractScrollView<Cell> : AbstractScrollView where Cell :
     }
     else if (_exclusiveSelection)
     {
-      foreach (var tmp in _cells)
+      foreach (var other in _cells)
       {
-        if (tmp != sender)
+        if (other != sender)
         {
-          tmp.select(false, true);
+          other.select(false, true);
         }
       }
     }

@@ -17,11 +17,11 @@ public class BackgroundLayer : MonoBehaviour {
 		Camera camera = scene.mainCamera;
 
 		Vector3 cameraPosition = camera.transform.position;
-		Vector3 localPosition = this.transform.position;
+		Vector3 position = this.transform.position;
 		// Parallax: ratio 1 keeps the layer at its start position, ratio 0 makes it follow the
 		// camera. With ratio 0.25 and camera x 8, the layer moves 6 along with it, so it appears
 		// to scroll a quarter as fast.
-		localPosition.x = this._defaultPosition.x + cameraPosition.x * ( 1.0f - this._ratio );
-		this.transform.position = localPosition;
+		position.x = this._defaultPosition.x + cameraPosition.x * ( 1.0f - this._ratio );
+		this.transform.position = position;
 	}
 }

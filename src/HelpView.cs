@@ -11,8 +11,8 @@ public class HelpView : AbstractFacilityView {
 		base.setup();
 
 		var	helps = SingletonGameObject<DataManager>.instance.helps;
-		foreach(var e in helps) {
-			this._scrollview.addData(e);
+		foreach(var help in helps) {
+			this._scrollview.addData(help);
 		}
 	}
 

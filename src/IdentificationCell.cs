@@ -94,29 +94,29 @@ public class IdentificationCell : AbstractSelectableDataCell<IdentificationData>
 		this._checkImage.enabled = this.data.selected;
 		
 		if(this.data.repository == ItemRepository.Bag) {
-			foreach(var e in this._bagIndicators) {
-				if(e != null) {
-					e.gameObject.SetActive(true);
+			foreach(var indicator in this._bagIndicators) {
+				if(indicator != null) {
+					indicator.gameObject.SetActive(true);
 				}
 			}
 		} else {
-			foreach(var e in this._bagIndicators) {
-				if(e != null) {
-					e.gameObject.SetActive(false);
+			foreach(var indicator in this._bagIndicators) {
+				if(indicator != null) {
+					indicator.gameObject.SetActive(false);
 				}
 			}
 		}
 
 		if(this.data.repository == ItemRepository.ItemBox) {
-			foreach(var e in this._boxIndicators) {
-				if(e != null) {
-					e.gameObject.SetActive(true);
+			foreach(var indicator in this._boxIndicators) {
+				if(indicator != null) {
+					indicator.gameObject.SetActive(true);
 				}
 			}
 		} else {
-			foreach(var e in this._boxIndicators) {
-				if(e != null) {
-					e.gameObject.SetActive(false);
+			foreach(var indicator in this._boxIndicators) {
+				if(indicator != null) {
+					indicator.gameObject.SetActive(false);
 				}
 			}
 		}
