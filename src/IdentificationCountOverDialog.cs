@@ -65,6 +65,6 @@ public class IdentificationCountOverDialog : AbstractCommonSimpleDialog {
 		
 		// The count in the message is fixed at 99 here and does not come from setup.
 		this._messageText.text = this.locale.information.getTextOrEmpty("identification_count_over_message")
-			.formatByName(new Dictionary<string, object> { { "count", 99u } });
+			.formatByName(new Dictionary<string, object> { { "count", Definitions.maxItemCount } });
 	}
 }

@@ -491,8 +491,8 @@ public class IdentificationView : AbstractFacilityView
         {
             string key = pair.Key;
             uint count = pair.Value;
-            ItemData beAdded = addItemToContainer(bag, key, count);
-            if (beAdded == null)
+            ItemData surplus = addItemToContainer(bag, key, count);
+            if (surplus == null)
             {
                 continue;
             }
@@ -503,15 +503,15 @@ public class IdentificationView : AbstractFacilityView
             {
                 // The same key can overflow in both bag and box, so the two surplus counts are
                 // merged into one entry.
-                countOver.count += beAdded.count;
+                countOver.count += surplus.count;
             }
             else
             {
-                countOverItems[key] = beAdded;
+                countOverItems[key] = surplus;
             }
 
             // Each surplus item sells at salePrice. Example: an overflow of 3 with salePrice 10 adds 30.
-            countOverPrice += beAdded.master.salePrice * beAdded.count;
+            countOverPrice += surplus.master.salePrice * surplus.count;
         }
 
         // ボックスの方にアイテムを追加。
@@ -519,8 +519,8 @@ public class IdentificationView : AbstractFacilityView
         {
             string key = pair.Key;
             uint count = pair.Value;
-            ItemData beAdded = addItemToContainer(box, key, count);
-            if (beAdded == null)
+            ItemData surplus = addItemToContainer(box, key, count);
+            if (surplus == null)
             {
                 continue;
             }
@@ -529,14 +529,14 @@ public class IdentificationView : AbstractFacilityView
             ItemData countOver = null;
             if (countOverItems.TryGetValue(key, out countOver))
             {
-                countOver.count += beAdded.count;
+                countOver.count += surplus.count;
             }
             else
             {
-                countOverItems[key] = beAdded;
+                countOverItems[key] = surplus;
             }
 
-            countOverPrice += beAdded.master.salePrice * beAdded.count;
+            countOverPrice += surplus.master.salePrice * surplus.count;
         }
 
         // The appraisal fee is charged, then the overflow sale proceeds are credited.
@@ -558,25 +558,25 @@ public class IdentificationView : AbstractFacilityView
     /// </summary>
     ItemData addItemToContainer(ItemContainer container, string key, uint count)
     {
-        ItemData beAdded = null;
+        ItemData surplus = null;
 
         uint posessionCount = container.getIdentifiedItemCount(key);
         uint nextCount = posessionCount + count;
-        if (nextCount > 99)
+        if (nextCount > Definitions.maxItemCount)
         {
             var master = ItemFactory.getMasterData(key);
             // A holding already above 99 takes none of the new items, and the whole count becomes
             // surplus.
-            if (posessionCount > 99)
+            if (posessionCount > Definitions.maxItemCount)
             {
                 // あふれた分は売却対象に。
-                beAdded = new ItemData(master, count, true);
+                surplus = new ItemData(master, count, true);
                 count = 0;
             }
             else
             {
-                beAdded = new ItemData(master, nextCount - 99, true);
-                count = 99 - posessionCount;
+                surplus = new ItemData(master, nextCount - Definitions.maxItemCount, true);
+                count = Definitions.maxItemCount - posessionCount;
             }
         }
 
@@ -585,7 +585,7 @@ public class IdentificationView : AbstractFacilityView
             container.addIdentifiedItem(key, count);
         }
 
-        return beAdded;
+        return surplus;
     }
 
     /// <summary>
