@@ -113,7 +113,7 @@ public class ItemDetailDialog : AbstractCommonSimpleDialog {
 			// count of 3 gives three icons of that element.
 			var neededOrbCount = this._itemData.master.neededOrbs[(int)type];
 			for (int i = 0; i < neededOrbCount; i++) {
-				var neededOrb = (OrbIcon)Instantiate(this._orbPrefab);
+				var neededOrb = Instantiate(this._orbPrefab);
 				neededOrb.transform.SetParent(this._neededOrbsRoot, false);
 				neededOrb.type = type;
 				
@@ -126,7 +126,7 @@ public class ItemDetailDialog : AbstractCommonSimpleDialog {
 				continue;
 			}
 			// オーブアイコン作成
-			var worldOrb = (OrbIcon)Instantiate(this._orbPrefab);
+			var worldOrb = Instantiate(this._orbPrefab);
 			worldOrb.transform.SetParent(this._orbsRoot, false);
 			worldOrb.type = type;
 		}
