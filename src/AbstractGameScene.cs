@@ -130,7 +130,7 @@ public abstract class AbstractGameScene : AbstractScene
 		// A saved dungeon in progress always takes priority over every other start-up route.
 		if (dungeon_play_data != null)
 		{
-			SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:Dungeon", null, skipFade);
+			SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.DungeonScene, null, skipFade);
 			return true;
 		}
 
@@ -139,7 +139,7 @@ public abstract class AbstractGameScene : AbstractScene
 		if (!play_data.isCompletedTutorial(TutorialFlag.Opening))
 		{
 			// On the title scene nothing is queued so the title can show first.
-			if (SingletonGameObject<GameSceneManager>.instance.isCurrentScene("scenes:Title"))
+			if (SingletonGameObject<GameSceneManager>.instance.isCurrentScene(GameSceneManager.TitleScene))
 			{
 				return false;
 			}
@@ -151,11 +151,11 @@ public abstract class AbstractGameScene : AbstractScene
 			}
 		}
 
-		if (!SingletonGameObject<GameSceneManager>.instance.isCurrentScene("scenes:Town") &&
+		if (!SingletonGameObject<GameSceneManager>.instance.isCurrentScene(GameSceneManager.TownScene) &&
 			!play_data.isCompletedTutorial(TutorialFlag.Town))
 		{
 			// 里以外で里のチュートリアルが途中のままならワールドマップを開く
-			SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:WorldMap", null, skipFade);
+			SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.WorldMapScene, null, skipFade);
 			return true;
 		}
 
@@ -175,7 +175,7 @@ public abstract class AbstractGameScene : AbstractScene
 		{
 			var dungeon = quest.dungeon;
 			var param = new DungeonScene.Param(dungeon, quest);
-			SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:Dungeon", param, skipFade);
+			SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.DungeonScene, param, skipFade);
 			return true;
 		}
 

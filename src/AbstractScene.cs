@@ -83,7 +83,7 @@ public abstract class AbstractScene : MonoBehaviour
 
     protected virtual void Awake()
     {
-        Application.targetFrameRate = 20;
+        Application.targetFrameRate = Definitions.targetFrameRate;
 
         // notify your scene awake.
 

@@ -178,13 +178,13 @@ public class GameSceneManager : SingletonGameObject<GameSceneManager>
 
                     // One file per second; a second capture within the same second overwrites the
                     // first.
-                    string path = now.ToString("yyyy-MM-dd_HH-mm-ss") + ".png";
+                    string path = now.ToString(Definitions.screenshotFormat) + ".png";
 
                     PathType type = PathType.External;
 
-                    FileSystem.deleteFile("Screenshots/" + path, type);
-                    FileSystem.createDirectory("Screenshots/", type);
-                    FileSystem.writeBytes("Screenshots/" + path, bytes, type);
+                    FileSystem.deleteFile(Definitions.screenshotRoot + path, type);
+                    FileSystem.createDirectory(Definitions.screenshotRoot, type);
+                    FileSystem.writeBytes(Definitions.screenshotRoot + path, bytes, type);
 
                     DebugUtil.log("Wrote: " + path);
                 }

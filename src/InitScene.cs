@@ -23,10 +23,10 @@ public class InitScene : AbstractScene<InitScene.Param> {
     get {
       // The key spelling must stay as is or the stored value is lost and the OS change check is
       // skipped once.
-      return PlayerPrefs.GetInt("LastOSVersioin");
+      return PlayerPrefs.GetInt(Definitions.PrefsKey.lastOsVersion);
     }
     set {
-      PlayerPrefs.SetInt("LastOSVersioin", value);
+      PlayerPrefs.SetInt(Definitions.PrefsKey.lastOsVersion, value);
     }
   }
   [SerializeField]
@@ -104,7 +104,7 @@ public class InitScene : AbstractScene<InitScene.Param> {
     // Splash画面が消えるまで待つ
     yield return new WaitWhile(() => Application.isShowingSplashScreen);
 
-    SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:Title");
+    SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.TitleScene);
   }
 
   private void clearCache() {
