@@ -55,13 +55,13 @@ public abstract class AbstractBattleCharacter : Character {
 		set{ this.status.shield = ( uint )Mathf.Clamp( ( int )value, 0, ( int )this.maxShield ); }
 	}
 	public float shieldRatio { get{ return Mathf.Clamp01( ( float )this.shield / ( float )this.maxShield ); } }
-	public bool hasSield { get{ return 0 < this.shield; } }
+	public bool hasShield { get{ return 0 < this.shield; } }
 	/// <summary>
 	/// Any shield left hides hp, so the bar shows the shield until it is gone.
 	/// </summary>
-	public uint maxHpOrShield { get{ return this.hasSield ? this.maxShield : this.maxHp; } }
-	public uint hpOrShield { get{ return this.hasSield ? this.shield : this.hp; } }
-	public float hpOrShieldRatio { get{ return this.hasSield ? this.shieldRatio : this.hpRatio; } }
+	public uint maxHpOrShield { get{ return this.hasShield ? this.maxShield : this.maxHp; } }
+	public uint hpOrShield { get{ return this.hasShield ? this.shield : this.hp; } }
+	public float hpOrShieldRatio { get{ return this.hasShield ? this.shieldRatio : this.hpRatio; } }
 
 	public ElementType element { get{ return this._element; } set{ this._element = value; } }
 	public ElementType? weakness { get{ return this.element.getWeakness(); } }
@@ -218,7 +218,7 @@ public abstract class AbstractBattleCharacter : Character {
 		return tasks;
 	}
 
-	protected void setupInnner( IBattleCharacterData data, BattleCharacterStatusLocalData status ) {
+	protected void setupInner( IBattleCharacterData data, BattleCharacterStatusLocalData status ) {
 		DebugUtil.assert( data != null, "data is null." );
 		DebugUtil.assert( status != null, "status is null." );
 		this._data = data;
@@ -338,7 +338,7 @@ public abstract class AbstractBattleCharacter : Character {
 		}
 
 		// While any shield is left, all damage goes to the shield and none carries over to hp.
-		if( this.hasSield ) {
+		if( this.hasShield ) {
 			return this.onShieldDamage( damage );
 		}
 		return this.onDirectDamage( damage );

@@ -14,6 +14,6 @@ public abstract class AbstractBattleCharacter<StatusData> : AbstractBattleCharac
 			status = new StatusData();
 			status.hp = data.hp;
 		}
-		this.setupInnner(data, status);
+		this.setupInner(data, status);
 	}
 }

@@ -1218,9 +1218,9 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 
 		uint itemDropRateUpRatio = 0;
 		// ステータス効果
-		var itemDropRateUpStatusEfect = _playerBattleCharacter.getStatusEffect<ItemDropRateUpStatusEffect>(StatusEffectType.ItemDropRateUp);
-		if(itemDropRateUpStatusEfect != null) {
-			itemDropRateUpRatio += itemDropRateUpStatusEfect.ratio;
+		var itemDropRateUpStatusEffect = _playerBattleCharacter.getStatusEffect<ItemDropRateUpStatusEffect>(StatusEffectType.ItemDropRateUp);
+		if(itemDropRateUpStatusEffect != null) {
+			itemDropRateUpRatio += itemDropRateUpStatusEffect.ratio;
 		}
 		// 装備品効果
 		var itemDropRateUpAccessoryEffect = _playerBattleCharacter.getAccessoryEffect<ItemDropRateUpAccessoryEffect>(AccessoryEffectType.ItemDropRateUp);
@@ -2552,9 +2552,9 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 	/// <summary>
 	/// 指定キャラが前の人か.
 	/// </summary>
-	/// <returns><c>true</c>, if fowardEventCharacter was ised, <c>false</c> otherwise.</returns>
+	/// <returns><c>true</c>, if forwardEventCharacter was ised, <c>false</c> otherwise.</returns>
 	/// <param name="character">Character.</param>
-	public bool isFowardEventCharacter(EventCharacter character)
+	public bool isForwardEventCharacter(EventCharacter character)
 	{
 		if(_eventCharacterLeft2 == character) {
 			return false;
