@@ -287,8 +287,7 @@ public abstract class AbstractBattleCharacter : Character {
 
 		// No less 0.
 		if( 0.0f > ratio ) {
-			DamageResult nullResult = new DamageResult( 0, element == this.weakness, false );
-			return nullResult;
+			return new DamageResult( 0, element == this.weakness, false );
 		}
 
 		// Power converting.

@@ -20,11 +20,10 @@ public class BarrierHealItem : AbstractPortableItem  {
 	}
 	
 	public override ITask createTaskOnUse () {
-		var task = new Task(()=> {
+		return new Task(()=> {
 			player.shield += healValue;
 			scene.addHealEffect(player, healValue);
 			scene.addEffect(ResourcePath.Effect.Heal, player);
 		});
-		return task;
 	}
 }

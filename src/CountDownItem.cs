@@ -27,7 +27,7 @@ public class CountDownItem : AbstractPortableItem {
 	}
 
 	public override ITask createTaskOnUse () {
-		var task = new Task(()=> {
+		return new Task(()=> {
 			// 遅延値がCountInfluence以下になったときには遅延値を0にする.
 			//アップを防ぐため
 			if (enemy.actionWaitCount > countInfluence) {
@@ -38,6 +38,5 @@ public class CountDownItem : AbstractPortableItem {
 			scene.addDebuffEffect(enemy, countInfluence);
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Battle_Buff);
 		});
-		return task;
 	}
 }

@@ -27,11 +27,10 @@ public class CountUpItem : AbstractPortableItem {
 	}
 
 	public override ITask createTaskOnUse () {
-		var task = new Task(()=> {
+		return new Task(()=> {
 			enemy.actionWaitCount += countInfluence;
 			scene.addDebuffEffect(enemy, countInfluence);
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Battle_Debuff);
 		});
-		return task;
 	}
 }

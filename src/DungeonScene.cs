@@ -1230,7 +1230,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 		foreach(var i in enemy.data.dropItems) {
 			// The drop-rate bonus is added in percentage points. Example: a base of 10 plus a
 			// bonus of 15 gives a 25% roll.
-			uint probabilityPercent = (uint)i.probability + itemDropRateUpRatio;
+			uint probabilityPercent = i.probability + itemDropRateUpRatio;
 			if(MathUtil.nextTrialByPercentage(probabilityPercent)) {
 				ItemData item = null;
 				// A successful unidentified roll creates the item as not identified (false).
@@ -2332,7 +2332,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 			return default(UIEffect);
 		}
 
-		var effect = Instantiate(original) as UIEffect;
+		var effect = Instantiate(original);
 		effect.transform.SetParent(uiRoot.uiEffectRoot, false);
 		effect.transform.position = mainCamera.WorldToScreenPoint(position);
 	
@@ -2416,7 +2416,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 			return default(CutIn);
 		}
 
-		var cutIn = Instantiate(original) as CutIn;
+		var cutIn = Instantiate(original);
 		cutIn.transform.SetParent(uiRoot.cutInRoot, false);
 
 		return cutIn;
@@ -2762,7 +2762,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 
 	public ITask pushStoryViewTask()
 	{
-		Task task = new Task(
+		return new Task(
 			() => {
 				_content.push(_storyView.rectTransform);
 				_backButton.close();
@@ -2773,12 +2773,11 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 				return _content.isInTransition ? TaskResult.ContinueSameFrame : TaskResult.End;
 			}
 		);
-		return task;
 	}
 
 	public ITask popStoryViewTask()
 	{
-		Task task = new Task(
+		return new Task(
 			() => {
 				if(popStoryView()) {
 					_itemView.scrollView.reposition();
@@ -2793,7 +2792,6 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 				_storyView.clear();
 			}
 		);
-		return task;
 	}
 
 	public ITask addStory(StoryCell.Data data, bool immediate = true)

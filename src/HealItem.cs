@@ -20,11 +20,10 @@ public class HealItem : AbstractPortableItem {
 	}
 	
 	public override ITask createTaskOnUse () {
-		var task = new Task(()=> {
+		return new Task(()=> {
 			player.hp += healValue;
 			scene.addHealEffect(player, healValue);
 			scene.addEffect(ResourcePath.Effect.Heal, player);
 		});
-		return task;
 	}
 }

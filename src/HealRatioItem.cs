@@ -20,13 +20,12 @@ public class HealRatioItem : AbstractPortableItem {
 	}
 	
 	public override ITask createTaskOnUse () {
-		var task = new Task(()=> {
+		return new Task(()=> {
 			// Percent of max hp, rounded. Example: ratio 25 with maxHp 200 heals 50.
 			var hp = (uint) Mathf.RoundToInt(ratio * 0.01f * player.maxHp);
 			player.hp += hp;
 			scene.addHealEffect(player, hp);
 			scene.addEffect(ResourcePath.Effect.Heal, player);
 		});
-		return task;
 	}
 }
