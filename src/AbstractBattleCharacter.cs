@@ -107,26 +107,26 @@ public abstract class AbstractBattleCharacter : Character {
 			( AbstractStatusEffect effect )=>{ return effect.isBuff; },
 			( AbstractStatusEffect effect )=>{ return effect.isDebuff; },
 		};
-		List<AbstractStatusEffect>[] effectTypes = new List<AbstractStatusEffect>[predicates.Length + 1];
-		for( int i = 0; i < effectTypes.Length; ++i ) {
-			effectTypes[i] = new List<AbstractStatusEffect>();
+		List<AbstractStatusEffect>[] effectGroups = new List<AbstractStatusEffect>[predicates.Length + 1];
+		for( int i = 0; i < effectGroups.Length; ++i ) {
+			effectGroups[i] = new List<AbstractStatusEffect>();
 		}
 		foreach( AbstractStatusEffect effect in this.statusEffects ) {
-			for( int j = 0; j < effectTypes.Length; ++j ) {
+			for( int j = 0; j < effectGroups.Length; ++j ) {
 				if( j < predicates.Length ) {
 					if( predicates[j]( effect ) ) {
-						effectTypes[j].Add( effect );
+						effectGroups[j].Add( effect );
 						break;
 					}
 				} else {
-					effectTypes[j].Add( effect );
+					effectGroups[j].Add( effect );
 					break;
 				}
 			}
 		}
 		// Every task is made from the grouping done before any of them runs, so one effect ending
 		// or changing another can't change the order.
-		foreach( List<AbstractStatusEffect> effects in effectTypes ) {
+		foreach( List<AbstractStatusEffect> effects in effectGroups ) {
 			// For create task before one status effect affects others.
 			foreach( AbstractStatusEffect effect in effects ) {
 				if( effect.enabled ) {
@@ -382,11 +382,11 @@ public abstract class AbstractBattleCharacter : Character {
 		// Items that can't be thrown give null rather than an empty queue.
 		if( item.throwable ) {
 			tasks.add(()=>{
-				DungeonItem i = Instantiate( this._itemPrefab );
-				i.transform.SetParent( this._itemRoot, false );
-				i.setup( item );
+				DungeonItem thrownItem = Instantiate( this._itemPrefab );
+				thrownItem.transform.SetParent( this._itemRoot, false );
+				thrownItem.setup( item );
 				// The thrown item is waited for until it destroys itself.
-				tasks.addWaitForDestroy( i );
+				tasks.addWaitForDestroy( thrownItem );
 			});
 		}
 		if( tasks.hasTasks ) {
@@ -401,10 +401,10 @@ public abstract class AbstractBattleCharacter : Character {
 		}
 		TaskQueue tasks = new TaskQueue();
 		tasks.add(()=>{
-			DungeonItem i = Instantiate( this._itemPrefab );
-			i.transform.SetParent( this._itemRoot, false );
-			i.setup( itemSprite );
-			tasks.addWaitForDestroy( i );
+			DungeonItem thrownItem = Instantiate( this._itemPrefab );
+			thrownItem.transform.SetParent( this._itemRoot, false );
+			thrownItem.setup( itemSprite );
+			tasks.addWaitForDestroy( thrownItem );
 		});
 		if( tasks.hasTasks ) {
 			return tasks;

@@ -526,8 +526,8 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 		var playData = SingletonGameObject<DataManager>.instance.playData;
 
 		_itemView.scrollView.clear();
-		foreach(var i in playData.itemsInBag) {
-			var viewData = _itemView.scrollView.addData(i);
+		foreach(var localData in playData.itemsInBag) {
+			var viewData = _itemView.scrollView.addData(localData);
 			initBattleItem(viewData);
 
 			var accessory = viewData.battleItem as AbstractAccessoryItem;
@@ -1227,18 +1227,18 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 		if(itemDropRateUpAccessoryEffect != null) {
 			itemDropRateUpRatio += itemDropRateUpAccessoryEffect.ratio;
 		}
-		foreach(var i in enemy.data.dropItems) {
+		foreach(var dropItem in enemy.data.dropItems) {
 			// The drop-rate bonus is added in percentage points. Example: a base of 10 plus a
 			// bonus of 15 gives a 25% roll.
-			uint probabilityPercent = i.probability + itemDropRateUpRatio;
+			uint probabilityPercent = dropItem.probability + itemDropRateUpRatio;
 			if(MathUtil.nextTrialByPercentage(probabilityPercent)) {
 				ItemData item = null;
 				// A successful unidentified roll creates the item as not identified (false).
-				if(MathUtil.nextTrialByPercentage(i.unidentifiedProbability)) {
-					item = new ItemData(i.item, false);
+				if(MathUtil.nextTrialByPercentage(dropItem.unidentifiedProbability)) {
+					item = new ItemData(dropItem.item, false);
 				}
 				else {
-					item = new ItemData(i.item, true);
+					item = new ItemData(dropItem.item, true);
 				}
 				dialogParam.items.Add(item);
 			}
@@ -1835,9 +1835,9 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 			TutorialFlag.Quest3,
 			TutorialFlag.QuestOrb,
 		};
-		foreach(var i in flags) {
-			if(playData.isCompletedTutorial(i) == false) {
-				return i;
+		foreach(var flag in flags) {
+			if(playData.isCompletedTutorial(flag) == false) {
+				return flag;
 			}
 		}
 
@@ -2446,12 +2446,12 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 		tasks.add(() => {
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Battle_Lucky);
 
-			var cutIn1 = addCutIn<SimpleCutIn>(ResourcePath.CutIn.Lucky);
-			tasks.addWaitForDestroy(cutIn1);
+			var luckyCutIn = addCutIn<SimpleCutIn>(ResourcePath.CutIn.Lucky);
+			tasks.addWaitForDestroy(luckyCutIn);
 
 			tasks.add(() => {
-				var cutIn2 = addCutIn<SimpleCutIn>(ResourcePath.CutIn.LuckyInformation);
-				tasks.addWaitForDestroy(cutIn2);
+				var informationCutIn = addCutIn<SimpleCutIn>(ResourcePath.CutIn.LuckyInformation);
+				tasks.addWaitForDestroy(informationCutIn);
 			});
 		});
 
