@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public abstract class AbstractBattleCharacter<StatusData> : AbstractBattleCharacter
 	where StatusData : BattleCharacterStatusLocalData, new()
 {

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// (ステータス)シールド回復道具.
 /// </summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// 遅延道具.
 /// 敵の動作遅延値(数値)を増す.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// (ステータス)回復道具.
 /// </summary>
