@@ -215,8 +215,7 @@ public class EnemyBattleCharacter : AbstractBattleCharacter<EnemyBattleCharacter
 	private uint nextActionWaitCount()
 	{
 		// The upper bound is inclusive: minCount 2 and maxCount 4 gives 2, 3 or 4.
-		var random = Random.Range((int)data.minCount, (int)data.maxCount + 1);
-		return (uint)random;
+		return (uint)Random.Range((int)data.minCount, (int)data.maxCount + 1);
 	}
 
 	/// <summary>
@@ -242,8 +241,7 @@ public class EnemyBattleCharacter : AbstractBattleCharacter<EnemyBattleCharacter
 		}
 
 		var path = ResourcePath.getEnemySpritePath(data.sprite);
-		sprite = SingletonGameObject<ResourceManager>.instance.load<Sprite>(path);
-		return sprite;
+		return SingletonGameObject<ResourceManager>.instance.load<Sprite>(path);
 	}
 
 	private AbstractEnemyAction getAction(string key)
