@@ -55,13 +55,13 @@ public abstract class AbstractBattleCharacter : Character {
 		set{ this.status.shield = ( uint )Mathf.Clamp( ( int )value, 0, ( int )this.maxShield ); }
 	}
 	public float shieldRatio { get{ return Mathf.Clamp01( ( float )this.shield / ( float )this.maxShield ); } }
-	public bool hasSield { get{ return 0 < this.shield; } }
+	public bool hasShield { get{ return 0 < this.shield; } }
 	/// <summary>
 	/// Any shield left hides hp, so the bar shows the shield until it is gone.
 	/// </summary>
-	public uint maxHpOrShield { get{ return this.hasSield ? this.maxShield : this.maxHp; } }
-	public uint hpOrShield { get{ return this.hasSield ? this.shield : this.hp; } }
-	public float hpOrShieldRatio { get{ return this.hasSield ? this.shieldRatio : this.hpRatio; } }
+	public uint maxHpOrShield { get{ return this.hasShield ? this.maxShield : this.maxHp; } }
+	public uint hpOrShield { get{ return this.hasShield ? this.shield : this.hp; } }
+	public float hpOrShieldRatio { get{ return this.hasShield ? this.shieldRatio : this.hpRatio; } }
 
 	public ElementType element { get{ return this._element; } set{ this._element = value; } }
 	public ElementType? weakness { get{ return this.element.getWeakness(); } }
@@ -107,26 +107,26 @@ public abstract class AbstractBattleCharacter : Character {
 			( AbstractStatusEffect effect )=>{ return effect.isBuff; },
 			( AbstractStatusEffect effect )=>{ return effect.isDebuff; },
 		};
-		List<AbstractStatusEffect>[] effectTypes = new List<AbstractStatusEffect>[predicates.Length + 1];
-		for( int i = 0; i < effectTypes.Length; ++i ) {
-			effectTypes[i] = new List<AbstractStatusEffect>();
+		List<AbstractStatusEffect>[] effectGroups = new List<AbstractStatusEffect>[predicates.Length + 1];
+		for( int i = 0; i < effectGroups.Length; ++i ) {
+			effectGroups[i] = new List<AbstractStatusEffect>();
 		}
 		foreach( AbstractStatusEffect effect in this.statusEffects ) {
-			for( int j = 0; j < effectTypes.Length; ++j ) {
+			for( int j = 0; j < effectGroups.Length; ++j ) {
 				if( j < predicates.Length ) {
 					if( predicates[j]( effect ) ) {
-						effectTypes[j].Add( effect );
+						effectGroups[j].Add( effect );
 						break;
 					}
 				} else {
-					effectTypes[j].Add( effect );
+					effectGroups[j].Add( effect );
 					break;
 				}
 			}
 		}
 		// Every task is made from the grouping done before any of them runs, so one effect ending
 		// or changing another can't change the order.
-		foreach( List<AbstractStatusEffect> effects in effectTypes ) {
+		foreach( List<AbstractStatusEffect> effects in effectGroups ) {
 			// For create task before one status effect affects others.
 			foreach( AbstractStatusEffect effect in effects ) {
 				if( effect.enabled ) {
@@ -218,7 +218,7 @@ public abstract class AbstractBattleCharacter : Character {
 		return tasks;
 	}
 
-	protected void setupInnner( IBattleCharacterData data, BattleCharacterStatusLocalData status ) {
+	protected void setupInner( IBattleCharacterData data, BattleCharacterStatusLocalData status ) {
 		DebugUtil.assert( data != null, "data is null." );
 		DebugUtil.assert( status != null, "status is null." );
 		this._data = data;
@@ -287,8 +287,7 @@ public abstract class AbstractBattleCharacter : Character {
 
 		// No less 0.
 		if( 0.0f > ratio ) {
-			DamageResult nullResult = new DamageResult( 0, element == this.weakness, false );
-			return nullResult;
+			return new DamageResult( 0, element == this.weakness, false );
 		}
 
 		// Power converting.
@@ -338,7 +337,7 @@ public abstract class AbstractBattleCharacter : Character {
 		}
 
 		// While any shield is left, all damage goes to the shield and none carries over to hp.
-		if( this.hasSield ) {
+		if( this.hasShield ) {
 			return this.onShieldDamage( damage );
 		}
 		return this.onDirectDamage( damage );
@@ -383,11 +382,11 @@ public abstract class AbstractBattleCharacter : Character {
 		// Items that can't be thrown give null rather than an empty queue.
 		if( item.throwable ) {
 			tasks.add(()=>{
-				DungeonItem i = Instantiate( this._itemPrefab );
-				i.transform.SetParent( this._itemRoot, false );
-				i.setup( item );
+				DungeonItem thrownItem = Instantiate( this._itemPrefab );
+				thrownItem.transform.SetParent( this._itemRoot, false );
+				thrownItem.setup( item );
 				// The thrown item is waited for until it destroys itself.
-				tasks.addWaitForDestroy( i );
+				tasks.addWaitForDestroy( thrownItem );
 			});
 		}
 		if( tasks.hasTasks ) {
@@ -402,10 +401,10 @@ public abstract class AbstractBattleCharacter : Character {
 		}
 		TaskQueue tasks = new TaskQueue();
 		tasks.add(()=>{
-			DungeonItem i = Instantiate( this._itemPrefab );
-			i.transform.SetParent( this._itemRoot, false );
-			i.setup( itemSprite );
-			tasks.addWaitForDestroy( i );
+			DungeonItem thrownItem = Instantiate( this._itemPrefab );
+			thrownItem.transform.SetParent( this._itemRoot, false );
+			thrownItem.setup( itemSprite );
+			tasks.addWaitForDestroy( thrownItem );
 		});
 		if( tasks.hasTasks ) {
 			return tasks;

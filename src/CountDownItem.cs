@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// (バトル)Countダウン道具
 /// 敵の動作遅延値(数値)を減らす
@@ -27,7 +25,7 @@ public class CountDownItem : AbstractPortableItem {
 	}
 
 	public override ITask createTaskOnUse () {
-		var task = new Task(()=> {
+		return new Task(()=> {
 			// 遅延値がCountInfluence以下になったときには遅延値を0にする.
 			//アップを防ぐため
 			if (enemy.actionWaitCount > countInfluence) {
@@ -38,6 +36,5 @@ public class CountDownItem : AbstractPortableItem {
 			scene.addDebuffEffect(enemy, countInfluence);
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Battle_Buff);
 		});
-		return task;
 	}
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// 遅延道具.
 /// 敵の動作遅延値(数値)を増す.
@@ -27,11 +25,10 @@ public class CountUpItem : AbstractPortableItem {
 	}
 
 	public override ITask createTaskOnUse () {
-		var task = new Task(()=> {
+		return new Task(()=> {
 			enemy.actionWaitCount += countInfluence;
 			scene.addDebuffEffect(enemy, countInfluence);
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Battle_Debuff);
 		});
-		return task;
 	}
 }

@@ -526,8 +526,8 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 		var playData = SingletonGameObject<DataManager>.instance.playData;
 
 		_itemView.scrollView.clear();
-		foreach(var i in playData.itemsInBag) {
-			var viewData = _itemView.scrollView.addData(i);
+		foreach(var localData in playData.itemsInBag) {
+			var viewData = _itemView.scrollView.addData(localData);
 			initBattleItem(viewData);
 
 			var accessory = viewData.battleItem as AbstractAccessoryItem;
@@ -1218,27 +1218,27 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 
 		uint itemDropRateUpRatio = 0;
 		// ステータス効果
-		var itemDropRateUpStatusEfect = _playerBattleCharacter.getStatusEffect<ItemDropRateUpStatusEffect>(StatusEffectType.ItemDropRateUp);
-		if(itemDropRateUpStatusEfect != null) {
-			itemDropRateUpRatio += itemDropRateUpStatusEfect.ratio;
+		var itemDropRateUpStatusEffect = _playerBattleCharacter.getStatusEffect<ItemDropRateUpStatusEffect>(StatusEffectType.ItemDropRateUp);
+		if(itemDropRateUpStatusEffect != null) {
+			itemDropRateUpRatio += itemDropRateUpStatusEffect.ratio;
 		}
 		// 装備品効果
 		var itemDropRateUpAccessoryEffect = _playerBattleCharacter.getAccessoryEffect<ItemDropRateUpAccessoryEffect>(AccessoryEffectType.ItemDropRateUp);
 		if(itemDropRateUpAccessoryEffect != null) {
 			itemDropRateUpRatio += itemDropRateUpAccessoryEffect.ratio;
 		}
-		foreach(var i in enemy.data.dropItems) {
+		foreach(var dropItem in enemy.data.dropItems) {
 			// The drop-rate bonus is added in percentage points. Example: a base of 10 plus a
 			// bonus of 15 gives a 25% roll.
-			uint probabilityPercent = (uint)i.probability + itemDropRateUpRatio;
+			uint probabilityPercent = dropItem.probability + itemDropRateUpRatio;
 			if(MathUtil.nextTrialByPercentage(probabilityPercent)) {
 				ItemData item = null;
 				// A successful unidentified roll creates the item as not identified (false).
-				if(MathUtil.nextTrialByPercentage(i.unidentifiedProbability)) {
-					item = new ItemData(i.item, false);
+				if(MathUtil.nextTrialByPercentage(dropItem.unidentifiedProbability)) {
+					item = new ItemData(dropItem.item, false);
 				}
 				else {
-					item = new ItemData(i.item, true);
+					item = new ItemData(dropItem.item, true);
 				}
 				dialogParam.items.Add(item);
 			}
@@ -1835,9 +1835,9 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 			TutorialFlag.Quest3,
 			TutorialFlag.QuestOrb,
 		};
-		foreach(var i in flags) {
-			if(playData.isCompletedTutorial(i) == false) {
-				return i;
+		foreach(var flag in flags) {
+			if(playData.isCompletedTutorial(flag) == false) {
+				return flag;
 			}
 		}
 
@@ -2332,7 +2332,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 			return default(UIEffect);
 		}
 
-		var effect = Instantiate(original) as UIEffect;
+		var effect = Instantiate(original);
 		effect.transform.SetParent(uiRoot.uiEffectRoot, false);
 		effect.transform.position = mainCamera.WorldToScreenPoint(position);
 	
@@ -2416,7 +2416,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 			return default(CutIn);
 		}
 
-		var cutIn = Instantiate(original) as CutIn;
+		var cutIn = Instantiate(original);
 		cutIn.transform.SetParent(uiRoot.cutInRoot, false);
 
 		return cutIn;
@@ -2446,12 +2446,12 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 		tasks.add(() => {
 			SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Battle_Lucky);
 
-			var cutIn1 = addCutIn<SimpleCutIn>(ResourcePath.CutIn.Lucky);
-			tasks.addWaitForDestroy(cutIn1);
+			var luckyCutIn = addCutIn<SimpleCutIn>(ResourcePath.CutIn.Lucky);
+			tasks.addWaitForDestroy(luckyCutIn);
 
 			tasks.add(() => {
-				var cutIn2 = addCutIn<SimpleCutIn>(ResourcePath.CutIn.LuckyInformation);
-				tasks.addWaitForDestroy(cutIn2);
+				var informationCutIn = addCutIn<SimpleCutIn>(ResourcePath.CutIn.LuckyInformation);
+				tasks.addWaitForDestroy(informationCutIn);
 			});
 		});
 
@@ -2552,9 +2552,9 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 	/// <summary>
 	/// 指定キャラが前の人か.
 	/// </summary>
-	/// <returns><c>true</c>, if fowardEventCharacter was ised, <c>false</c> otherwise.</returns>
+	/// <returns><c>true</c>, if forwardEventCharacter was ised, <c>false</c> otherwise.</returns>
 	/// <param name="character">Character.</param>
-	public bool isFowardEventCharacter(EventCharacter character)
+	public bool isForwardEventCharacter(EventCharacter character)
 	{
 		if(_eventCharacterLeft2 == character) {
 			return false;
@@ -2762,7 +2762,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 
 	public ITask pushStoryViewTask()
 	{
-		Task task = new Task(
+		return new Task(
 			() => {
 				_content.push(_storyView.rectTransform);
 				_backButton.close();
@@ -2773,12 +2773,11 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 				return _content.isInTransition ? TaskResult.ContinueSameFrame : TaskResult.End;
 			}
 		);
-		return task;
 	}
 
 	public ITask popStoryViewTask()
 	{
-		Task task = new Task(
+		return new Task(
 			() => {
 				if(popStoryView()) {
 					_itemView.scrollView.reposition();
@@ -2793,7 +2792,6 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 				_storyView.clear();
 			}
 		);
-		return task;
 	}
 
 	public ITask addStory(StoryCell.Data data, bool immediate = true)

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// (ステータス)回復道具.
 /// </summary>
@@ -20,11 +18,10 @@ public class HealItem : AbstractPortableItem {
 	}
 	
 	public override ITask createTaskOnUse () {
-		var task = new Task(()=> {
+		return new Task(()=> {
 			player.hp += healValue;
 			scene.addHealEffect(player, healValue);
 			scene.addEffect(ResourcePath.Effect.Heal, player);
 		});
-		return task;
 	}
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public abstract class AbstractBattleCharacter<StatusData> : AbstractBattleCharacter
 	where StatusData : BattleCharacterStatusLocalData, new()
 {
@@ -14,6 +12,6 @@ public abstract class AbstractBattleCharacter<StatusData> : AbstractBattleCharac
 			status = new StatusData();
 			status.hp = data.hp;
 		}
-		this.setupInnner(data, status);
+		this.setupInner(data, status);
 	}
 }
