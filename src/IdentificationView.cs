@@ -560,14 +560,14 @@ public class IdentificationView : AbstractFacilityView
     {
         ItemData surplus = null;
 
-        uint posessionCount = container.getIdentifiedItemCount(key);
-        uint nextCount = posessionCount + count;
+        uint possessionCount = container.getIdentifiedItemCount(key);
+        uint nextCount = possessionCount + count;
         if (nextCount > Definitions.maxItemCount)
         {
             var master = ItemFactory.getMasterData(key);
             // A holding already above 99 takes none of the new items, and the whole count becomes
             // surplus.
-            if (posessionCount > Definitions.maxItemCount)
+            if (possessionCount > Definitions.maxItemCount)
             {
                 // あふれた分は売却対象に。
                 surplus = new ItemData(master, count, true);
@@ -576,7 +576,7 @@ public class IdentificationView : AbstractFacilityView
             else
             {
                 surplus = new ItemData(master, nextCount - Definitions.maxItemCount, true);
-                count = Definitions.maxItemCount - posessionCount;
+                count = Definitions.maxItemCount - possessionCount;
             }
         }
 
