@@ -1386,7 +1386,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 				AnalyticsUtil.Quest_Return(this.param.quest.key);
 			}
 
-			SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:WorldMap", null, false);
+			SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.WorldMapScene, null, false);
 		});
 
 		return tasks;
@@ -1610,7 +1610,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 			var dialog = uiRoot.showInformation(title, message);
 			dialog.actionOnClosed += () => {
 				onExitDungeon(true);
-				SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:Title", null, false);
+				SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.TitleScene, null, false);
 			};
 		});
 	}
@@ -3719,7 +3719,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 				// クエストラウンドに後イベントがあったら処理する.
 				if(!processPostEvent(quest.finalRound)) {
 					owner.onExitDungeon(true);
-					SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:WorldMap", null, false);
+					SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.WorldMapScene, null, false);
 				}
 			};
 		}
@@ -3766,7 +3766,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 						// analytics
 						AnalyticsUtil.Quest_Lose(owner.param.quest.key);
 
-						SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:WorldMap", null, false);
+						SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.WorldMapScene, null, false);
 					};
 				});
 			}
@@ -3968,7 +3968,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 				// 踏破
 				if(progress >= steps) {
 					owner.onExitDungeon(true);
-					SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:WorldMap", null, false);
+					SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.WorldMapScene, null, false);
 				}
 				else {
 					next(State.SwitchToBattle);

@@ -55,7 +55,7 @@ public class QuestDepartureDialog : AbstractCommonSimpleDialog
 		var nextParam = new DungeonScene.Param(_dungeon, _quest);
 		// The scene receives the dungeon and quest through the param, so setup must have run
 		// before this button can work.
-		SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:Dungeon", nextParam, false);
+		SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.DungeonScene, nextParam, false);
 		// 1フレーム無効に.
 		canvasGroup.blocksRaycasts = false;
 	}

@@ -64,7 +64,7 @@ public class TitleScene : AbstractGameScene {
       return;
     }
     SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide);
-    SingletonGameObject<GameSceneManager>.instance.addNextScene("Init", new InitScene.Param(InitScene.InitType.ClearCache));
+    SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.InitScene, new InitScene.Param(InitScene.InitType.ClearCache));
   }
 
   public void onClickLanguages() {
@@ -72,7 +72,7 @@ public class TitleScene : AbstractGameScene {
       return;
     }
     SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide);
-    SingletonGameObject<GameSceneManager>.instance.addNextScene("Init", new InitScene.Param(InitScene.InitType.ChooseLanguage));
+    SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.InitScene, new InitScene.Param(InitScene.InitType.ChooseLanguage));
   }
 
   public void onClickElrilin() {
@@ -168,7 +168,7 @@ public class TitleScene : AbstractGameScene {
     if (!data.isCompletedTutorial(TutorialFlag.Opening)) {
       startNewGame();
     } else {
-      SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:Town");
+      SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.TownScene);
     }
   }
 

@@ -190,7 +190,7 @@ public class TownScene : AbstractGameScene {
 		}
 
 		SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide);
-		SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:WorldMap");
+		SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.WorldMapScene);
 		SingletonGameObject<DataManager>.instance.save();
 	}
 

@@ -25,7 +25,7 @@ public class WorldMapTownSymbol : AbstractWorldMapSymbol
 		}
 
 		SingletonGameObject<SoundManager>.instance.playSE(ResourcePath.SE.Common_Decide, 1f);
-		SingletonGameObject<GameSceneManager>.instance.addNextScene("scenes:Town", null, false);
+		SingletonGameObject<GameSceneManager>.instance.addNextScene(GameSceneManager.TownScene, null, false);
 	}
 
 	// 更新
