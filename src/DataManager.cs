@@ -24,7 +24,7 @@ public class DataManager : SingletonGameObject<DataManager>
 
 	private QuestData _openingQuest = null;
 
-	private Dictionary<string,IAPManager.LocalizedProductInfo> _iapPoducts = new Dictionary<string, IAPManager.LocalizedProductInfo>();
+	private Dictionary<string,IAPManager.LocalizedProductInfo> _iapProducts = new Dictionary<string, IAPManager.LocalizedProductInfo>();
 	private LocaleData _locale = new LocaleData();
 	private SystemMasterData _system = new SystemMasterData();
 	private PlayerSpecMasterData _playerSpec = new PlayerSpecMasterData();
@@ -60,7 +60,7 @@ public class DataManager : SingletonGameObject<DataManager>
 	public bool initialized { get { return _initialized; } }
 	public bool initializedIAP { get { return _initializedIAP; } }
 
-	public Dictionary<string,IAPManager.LocalizedProductInfo> iapPoducts { get { return _iapPoducts; } }
+	public Dictionary<string,IAPManager.LocalizedProductInfo> iapProducts { get { return _iapProducts; } }
 
 	public PlayData playData { get { return _playData; } }
 	public DungeonPlayData dungeonPlayData {
@@ -303,7 +303,7 @@ public class DataManager : SingletonGameObject<DataManager>
 			while(true) {
 				var info = IAPManager.GetLocalizedProductInfo(name);
 				if(info != null) {
-					_iapPoducts[name] = info;
+					_iapProducts[name] = info;
 					break;
 				}
 				yield return null;

@@ -65,7 +65,7 @@ public class EnemyBattleCharacterData : IEnemyBattleCharacterData
 	public uint maxPower { get { return CurveUtil.curve(this._master.maxPowerInitial, this._master.maxPowerFinal, this.levelRatio, this._master.powerCurve); } }
 	public uint exp { get { return CurveUtil.curve(this._master.expInitial, this._master.expFinal, this.levelRatio, this._master.expCurve); } }
 	public uint money { get { return CurveUtil.curve(this._master.moneyInitial, this._master.moneyFinal, this.levelRatio, this._master.moneyCurve); } }
-	public IEnumerable<EnemyMasterData.EnemyActionPattern> actionPatterns { get { return this._master.actionPattens; } }
+	public IEnumerable<EnemyMasterData.EnemyActionPattern> actionPatterns { get { return this._master.actionPatterns; } }
 
 	/** ドロップアイテムリスト（空き枠は除く）. */
 	public IEnumerable<IDropItemData> dropItems

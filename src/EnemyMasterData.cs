@@ -269,7 +269,7 @@ public class EnemyMasterData : AbstractMasterData<EnemyMasterData.Indexes>
     public uint moneyFinal;
     public CurveType moneyCurve;
     public string dropKey = string.Empty;
-    public EnemyActionPattern[] actionPattens = new EnemyActionPattern[actionCount].fill(null);
+    public EnemyActionPattern[] actionPatterns = new EnemyActionPattern[actionCount].fill(null);
     public string sprite = string.Empty;
     public string thumbnail = string.Empty;
 
@@ -283,11 +283,11 @@ public class EnemyMasterData : AbstractMasterData<EnemyMasterData.Indexes>
         // null.
         get
         {
-            EnemyDropMasterData drop_;
+            EnemyDropMasterData dropData;
 
-            if (SingletonGameObject<DataManager>.instance.enemyDrops.TryGetValue(dropKey, out drop_))
+            if (SingletonGameObject<DataManager>.instance.enemyDrops.TryGetValue(dropKey, out dropData))
             {
-                return drop_;
+                return dropData;
             }
             
             return null;
@@ -407,7 +407,7 @@ public class EnemyMasterData : AbstractMasterData<EnemyMasterData.Indexes>
         // after it are still read.
         for (uint i = 0; i < actionCount; ++i)
         {
-            actionPattens[i] = getEnemyActionPattern(indexes.actions[i], values);
+            actionPatterns[i] = getEnemyActionPattern(indexes.actions[i], values);
         }
 
         tryGetText(values, indexes.sprite, ref sprite);

@@ -99,7 +99,7 @@ public class EventCharacterMasterData : AbstractMasterData<EventCharacterMasterD
     // The player is never looked up in the table; a fresh record is built on each call so the name
     // follows the current play data.
     if (type == EventCharacterType.Player) {
-        return createPlayerCharacteraData();
+        return createPlayerCharacterData();
     }
 
     EventCharacterMasterData data = null;
@@ -115,7 +115,7 @@ public class EventCharacterMasterData : AbstractMasterData<EventCharacterMasterD
     return data; 
     }
 
-    static public EventCharacterMasterData createPlayerCharacteraData() {
+    static public EventCharacterMasterData createPlayerCharacterData() {
         var data  = new EventCharacterMasterData();
         data.type = EventCharacterType.Player;
         data.name = DataManager.instance.playData.name;

@@ -207,7 +207,7 @@ public class ExtraDungeonDialog : AbstractDialog<CommonDialogFrame> {
 		// Waits each frame until the IAP products are loaded, which can be indefinitely.
 		yield return new WaitUntil(() => DataManager.instance.initializedIAP);
 		
-		var products = DataManager.instance.iapPoducts;
+		var products = DataManager.instance.iapProducts;
 		IAPManager.LocalizedProductInfo info = null;
 		
 		if(products.TryGetValue(productKey, out info)) {

@@ -88,25 +88,25 @@ public static class I18N
         }
     }
 
-    static SystemLanguage? _prefferedLanguage;
+    static SystemLanguage? _preferredLanguage;
 
-    public static SystemLanguage prefferedLanguage
+    public static SystemLanguage preferredLanguage
     {   
         get
         {
-            if (_prefferedLanguage == null)
+            if (_preferredLanguage == null)
             {
-                _prefferedLanguage = defaultLanguage;
+                _preferredLanguage = defaultLanguage;
 
                 // Uses the device language only if it is in the languages list, otherwise falls
                 // back to defaultLanguage.
                 if (systemLanguage.isAvailable())
                 {
-                    _prefferedLanguage = systemLanguage;
+                    _preferredLanguage = systemLanguage;
                 }
             }
 
-            return (SystemLanguage)_prefferedLanguage;
+            return (SystemLanguage)_preferredLanguage;
         }
     }
 
@@ -129,7 +129,7 @@ public static class I18N
                 }
                 else
                 {
-                    _applicationLanguage = prefferedLanguage;
+                    _applicationLanguage = preferredLanguage;
                 }
             }
 

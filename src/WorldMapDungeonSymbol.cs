@@ -220,7 +220,7 @@ public class WorldMapDungeonSymbol : AbstractWorldMapSymbol {
         // not available before that.
         yield return new WaitUntil(() => { return SingletonGameObject<DataManager>.instance.initializedIAP; });
 
-        var products = SingletonGameObject<DataManager>.instance.iapPoducts;
+        var products = SingletonGameObject<DataManager>.instance.iapProducts;
         IAPManager.LocalizedProductInfo info = null;
         if (products.TryGetValue(productKey, out info)) {
             string description = info._Description;
