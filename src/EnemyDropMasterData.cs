@@ -157,20 +157,20 @@ public class EnemyDropMasterData : AbstractMasterData<EnemyDropMasterData.Indexe
             return null;
         }
 
-        var key_ = values[indexes.dropItemKey];
+        var itemKey = values[indexes.dropItemKey];
 
         // An empty item key marks an unused slot, so its probabilities are not read.
-        if (string.IsNullOrEmpty(key_))
+        if (string.IsNullOrEmpty(itemKey))
         {
             return null;
         }
 
-        var item_ = new DropItem();
+        var dropItem = new DropItem();
         
-        item_.dropItemKey = key_;
-        tryGetUint(values, indexes.dropProbability, ref item_.dropProbability);
-        tryGetUint(values, indexes.unidentifiedProbability, ref item_.unidentifiedProbability);
+        dropItem.dropItemKey = itemKey;
+        tryGetUint(values, indexes.dropProbability, ref dropItem.dropProbability);
+        tryGetUint(values, indexes.unidentifiedProbability, ref dropItem.unidentifiedProbability);
 
-        return item_;
+        return dropItem;
     }
 }

@@ -602,11 +602,11 @@ public class PlayData : ISerializationCallbackReceiver {
 		StoryProgressMasterData progress = null;
 		var progresses = SingletonGameObject<DataManager>.instance.storyProgresses;
 		
-		foreach (var i in progresses) {
+		foreach (var data in progresses) {
 			// Like video rewards, the last row that has no quest or a completed quest is the
 			// current one.
-			if (string.IsNullOrEmpty(i.questKey) || _completedQuests.Contains(i.questKey)) {
-				progress = i;
+			if (string.IsNullOrEmpty(data.questKey) || _completedQuests.Contains(data.questKey)) {
+				progress = data;
 			}
 		}
 		

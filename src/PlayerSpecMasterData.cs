@@ -24,13 +24,13 @@ public class PlayerSpecMasterData : AbstractMasterData<PlayerSpecMasterData.Inde
 		public int defaultMoney = -1;
 		public override void setup(string[] header) {
 			for(int i = 0; i < header.Length; ++i) {
-				// A header may read "Name/Default"; the part after the slash is handed to the
-				// localized-index lookup as the default text.
-				string[] representData = header[i].Split('/');
-				string headerName = representData[0];
-				string defaultText = (representData.Length > 1) ? representData[1] : null;
+				// A header may read "DefaultName/zh-Hant"; the part after the slash is handed to the
+				// localized-index lookup as the language code.
+				string[] headerParts = header[i].Split('/');
+				string headerName = headerParts[0];
+				string languageCode = (headerParts.Length > 1) ? headerParts[1] : null;
 				switch(headerName) {
-				case "DefaultName": assignLocalizedIndex(defaultText, i, ref defaultName, ref defaultNameLocalized); break;
+				case "DefaultName": assignLocalizedIndex(languageCode, i, ref defaultName, ref defaultNameLocalized); break;
 				case "BoxCapacity": boxCapacity = i; break;
 				case "BagCapacity1": bagCapacity1 = i; break;
 				case "BagCapacity2": bagCapacity2 = i; break;
