@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.Security.Cryptography;
 
 /// <summary>
 /// One row of player tuning: default name, level and money, storage sizes, the cost curve and
@@ -100,7 +99,7 @@ public class PlayerSpecMasterData : AbstractMasterData<PlayerSpecMasterData.Inde
 	/// </summary>
 	public uint getRequiredExpTo(uint level) {
 		if(1 >= level) { return 0; }
-		if(99 < level) { return 0; }
+		if(Definitions.maxLevel < level) { return 0; }
 		// 指数的に増え続け、Lv99で100万程度になるように
 		int pow = (int)level - 2;
 		// expRatio is a percentage, so 10 becomes a growth factor of 1.10.
@@ -113,7 +112,7 @@ public class PlayerSpecMasterData : AbstractMasterData<PlayerSpecMasterData.Inde
 	/// costInitial and costFinal.
 	/// </summary>
 	public uint getCost(uint level) {
-		float r = MathUtil.calcRatio(1u, 99u, level);
+		float r = MathUtil.calcRatio(1u, Definitions.maxLevel, level);
 		return CurveUtil.curve(costInitial, costFinal, r, costCurve);
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.Security.Cryptography;
 
 /// <summary>
 /// Names a shop product group and the quest key linked to it.
