@@ -10,7 +10,7 @@ public class EventCharacterMasterData : AbstractMasterData<EventCharacterMasterD
     // define
     // ------------------------------------------------
 
-    public new class Indexes : AbstractMasterDataIndexes {
+    public class Indexes : AbstractMasterDataIndexes {
 
         // ------------------------------------------------
         // property

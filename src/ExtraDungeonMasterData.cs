@@ -8,7 +8,7 @@ public class ExtraDungeonMasterData : AbstractMasterData<ExtraDungeonMasterData.
     // define
     // ------------------------------------------------
 
-    public new class Indexes : AbstractMasterDataIndexes {
+    public class Indexes : AbstractMasterDataIndexes {
 
         // ------------------------------------------------
         // property

@@ -8,7 +8,7 @@ public class HelpMasterData : AbstractMasterData<HelpMasterData.Indexes>
     //------------------------------------------------
     // define
     //------------------------------------------------
-    new public class Indexes : AbstractMasterDataIndexes
+    public class Indexes : AbstractMasterDataIndexes
     {
 
         public int key = -1;

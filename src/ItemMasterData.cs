@@ -15,7 +15,7 @@ public class ItemMasterData : AbstractMasterData<ItemMasterData.Indexes>
     //------------------------------------------------
     // define
     //------------------------------------------------
-    new public class Indexes : AbstractMasterDataIndexes
+    public class Indexes : AbstractMasterDataIndexes
     {
         public int key = -1;
         public int type = -1;

@@ -9,7 +9,7 @@ public class ItemPresetMasterData : AbstractMasterData<ItemPresetMasterData.Inde
     // ------------------------------------------------
     // define
     // ------------------------------------------------
-    public new class Indexes : AbstractMasterDataIndexes {
+    public class Indexes : AbstractMasterDataIndexes {
         public int key = -1;
         public int countInBag = -1;
         public int countInBox = -1;

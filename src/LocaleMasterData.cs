@@ -9,7 +9,7 @@ public class LocaleMasterData : AbstractMasterData<LocaleMasterData.Indexes> {
     // ------------------------------------------------
     // define
     // ------------------------------------------------
-    public new class Indexes : AbstractMasterDataIndexes {
+    public class Indexes : AbstractMasterDataIndexes {
         public int key = -1;
         public int text = -1;
         public int textLocalized = -1;

@@ -8,7 +8,7 @@ public class PlayerGradeMasterData : AbstractMasterData<PlayerGradeMasterData.In
     //------------------------------------------------
     // define
     //------------------------------------------------
-    new public class Indexes : AbstractMasterDataIndexes
+    public class Indexes : AbstractMasterDataIndexes
     {
         public int name = -1;
         public int nameLocalized = -1;
