@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// I18N.
@@ -10,9 +9,6 @@ public static class I18N
 {
     #region Public Fields
 
-    /// <summary>
-    /// Languages the app ships in; the first entry is the fallback when nothing else matches.
-    /// </summary>
     private const string menuRoot = "Hx/I18N/";
 
     public const string developmentRegion = "ja_JP";
@@ -24,6 +20,9 @@ public static class I18N
         public const string forceSystemFont = "ForceSystemFont";
     }
 
+    /// <summary>
+    /// Languages the app ships in; the first entry is the fallback when nothing else matches.
+    /// </summary>
     public static readonly SystemLanguage[] languages
         = new SystemLanguage[]
         {
