@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.IO;
-using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
