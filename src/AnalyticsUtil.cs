@@ -187,7 +187,7 @@ public static class AnalyticsUtil
 	private static class AdsType
 	{
 		/// <summary>
-		/// These names are shadowed by the global AdsType enum used above, which is why that one is
+		/// This class shadows the global AdsType enum inside AnalyticsUtil, which is why that one is
 		/// written with global::.
 		/// </summary>
 		public const string Inn = "Inn";
