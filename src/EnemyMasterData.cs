@@ -283,11 +283,11 @@ public class EnemyMasterData : AbstractMasterData<EnemyMasterData.Indexes>
         // null.
         get
         {
-            EnemyDropMasterData drop_;
+            EnemyDropMasterData dropData;
 
-            if (SingletonGameObject<DataManager>.instance.enemyDrops.TryGetValue(dropKey, out drop_))
+            if (SingletonGameObject<DataManager>.instance.enemyDrops.TryGetValue(dropKey, out dropData))
             {
-                return drop_;
+                return dropData;
             }
             
             return null;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// I18N.
@@ -10,9 +9,6 @@ public static class I18N
 {
     #region Public Fields
 
-    /// <summary>
-    /// Languages the app ships in; the first entry is the fallback when nothing else matches.
-    /// </summary>
     private const string menuRoot = "Hx/I18N/";
 
     public const string developmentRegion = "ja_JP";
@@ -24,6 +20,9 @@ public static class I18N
         public const string forceSystemFont = "ForceSystemFont";
     }
 
+    /// <summary>
+    /// Languages the app ships in; the first entry is the fallback when nothing else matches.
+    /// </summary>
     public static readonly SystemLanguage[] languages
         = new SystemLanguage[]
         {
@@ -88,25 +87,25 @@ public static class I18N
         }
     }
 
-    static SystemLanguage? _prefferedLanguage;
+    static SystemLanguage? _preferredLanguage;
 
-    public static SystemLanguage prefferedLanguage
+    public static SystemLanguage preferredLanguage
     {   
         get
         {
-            if (_prefferedLanguage == null)
+            if (_preferredLanguage == null)
             {
-                _prefferedLanguage = defaultLanguage;
+                _preferredLanguage = defaultLanguage;
 
                 // Uses the device language only if it is in the languages list, otherwise falls
                 // back to defaultLanguage.
                 if (systemLanguage.isAvailable())
                 {
-                    _prefferedLanguage = systemLanguage;
+                    _preferredLanguage = systemLanguage;
                 }
             }
 
-            return (SystemLanguage)_prefferedLanguage;
+            return (SystemLanguage)_preferredLanguage;
         }
     }
 
@@ -129,7 +128,7 @@ public static class I18N
                 }
                 else
                 {
-                    _applicationLanguage = prefferedLanguage;
+                    _applicationLanguage = preferredLanguage;
                 }
             }
 

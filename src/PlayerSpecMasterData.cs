@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.Security.Cryptography;
 
 /// <summary>
 /// One row of player tuning: default name, level and money, storage sizes, the cost curve and
@@ -24,13 +23,13 @@ public class PlayerSpecMasterData : AbstractMasterData<PlayerSpecMasterData.Inde
 		public int defaultMoney = -1;
 		public override void setup(string[] header) {
 			for(int i = 0; i < header.Length; ++i) {
-				// A header may read "Name/Default"; the part after the slash is handed to the
-				// localized-index lookup as the default text.
-				string[] representData = header[i].Split('/');
-				string headerName = representData[0];
-				string defaultText = (representData.Length > 1) ? representData[1] : null;
+				// A header may read "DefaultName/zh-Hant"; the part after the slash is handed to the
+				// localized-index lookup as the language code.
+				string[] headerParts = header[i].Split('/');
+				string headerName = headerParts[0];
+				string languageCode = (headerParts.Length > 1) ? headerParts[1] : null;
 				switch(headerName) {
-				case "DefaultName": assignLocalizedIndex(defaultText, i, ref defaultName, ref defaultNameLocalized); break;
+				case "DefaultName": assignLocalizedIndex(languageCode, i, ref defaultName, ref defaultNameLocalized); break;
 				case "BoxCapacity": boxCapacity = i; break;
 				case "BagCapacity1": bagCapacity1 = i; break;
 				case "BagCapacity2": bagCapacity2 = i; break;
@@ -100,7 +99,7 @@ public class PlayerSpecMasterData : AbstractMasterData<PlayerSpecMasterData.Inde
 	/// </summary>
 	public uint getRequiredExpTo(uint level) {
 		if(1 >= level) { return 0; }
-		if(99 < level) { return 0; }
+		if(Definitions.maxLevel < level) { return 0; }
 		// 指数的に増え続け、Lv99で100万程度になるように
 		int pow = (int)level - 2;
 		// expRatio is a percentage, so 10 becomes a growth factor of 1.10.
@@ -113,7 +112,7 @@ public class PlayerSpecMasterData : AbstractMasterData<PlayerSpecMasterData.Inde
 	/// costInitial and costFinal.
 	/// </summary>
 	public uint getCost(uint level) {
-		float r = MathUtil.calcRatio(1u, 99u, level);
+		float r = MathUtil.calcRatio(1u, Definitions.maxLevel, level);
 		return CurveUtil.curve(costInitial, costFinal, r, costCurve);
 	}
 }
