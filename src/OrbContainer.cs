@@ -22,7 +22,7 @@ public class OrbContainer : IEnumerable, ISerializationCallbackReceiver, IEnumer
 	private uint[] _countByType = new uint[System.Enum.GetValues(typeof(ElementType)).Length].fill<uint>(0);
 
 	/** 属性玉の最大数. */
-	private const uint MAX_NUM = 5;
+	private const uint MAX_NUM = Definitions.orbStocks;
 
 
 	// 何も属性玉を持たない.
