@@ -18,7 +18,7 @@ public class ItemContainer : IEnumerable<AbstractItemLocalData>, ISerializationC
 	/// <summary>
 	/// Most identified items of one key a container can hold.
 	/// </summary>
-	const uint SAME_ITEM_COUNT_THRESHOLD = 99;
+	const uint SAME_ITEM_COUNT_THRESHOLD = Definitions.maxItemCount;
 
 	//========================================
 	// フィールド

@@ -17,13 +17,13 @@ public class PlayData : ISerializationCallbackReceiver {
 	//========================================
 	// 定数
 	//========================================
-	const uint LEVEL_THRESHOLD = 99;
+	const uint LEVEL_THRESHOLD = Definitions.maxLevel;
 	/// <summary>
 	/// Money is clamped to this ceiling, which stays well below ulong.MaxValue so additions can be
 	/// checked without wrapping.
 	/// </summary>
-	const ulong MONEY_THRESHOLD = 9999999999999999;
-	const uint MAX_BAG_CAPACITY_LEVEL = 4;
+	const ulong MONEY_THRESHOLD = Definitions.maxMoney;
+	const uint MAX_BAG_CAPACITY_LEVEL = Definitions.maxBagCapacityLevel;
 	const int COMPLETED_QUEST_RANK_COUNT = 5;
 
 	//========================================
