@@ -368,7 +368,7 @@ public class DungeonScene : AbstractGameScene<DungeonScene.Param>
 		base.Awake();
 
 		// The frame rate is capped at 30 for the pixel-art look.
-		Application.targetFrameRate = 30;	// ドット絵っぽくするために
+		Application.targetFrameRate = Definitions.targetFrameRateOnDungeon;	// ドット絵っぽくするために
 
 		DebugUtil.assert(_dungeonCamera != null, "_dungeonCamera is null.");
 		DebugUtil.assert(_mainCanvasGroup != null, "_mainCanvasGroup is null.");
